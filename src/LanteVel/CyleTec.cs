@@ -1,0 +1,1055 @@
+namespace LanteVel
+{
+    using Borland.Delphi;
+    using System;
+    using System.Collections;
+    using System.Data;
+    using System.Runtime.InteropServices;
+    using System.Windows.Forms;
+    using AldaTec;
+
+    #pragma warning disable 162, 219, 414
+    
+    /// <summary>
+    /// Represents a custom RTF Report document.
+    /// </summary>
+    public partial class CyleTec : EkBaseRTFReport
+    {
+        private static void eu([In] ref k info, [In] CyleTec Self, ref EkRowContent R)
+        {
+            Int32 dataIndex;
+            if (R.DefinedType == AldaTec.EkRcTypes.rcsimple)
+            {
+                if (!Self.eoClearMissedFields)
+                {
+                    CyleTec report = Self;
+                    AnsiString text = default(AnsiString);
+                    text.Data = Borland.Delphi.Units.System.__nb13b4484d67b9c3774c37499(R.stestf);
+                    report.wr(text);
+                }
+                else
+                {
+                    CyleTec report = Self;
+                    AnsiString text = default(AnsiString);
+                    text.Data = Borland.Delphi.Units.System.__nb13b4484d67b9c3774c37499(R.sout);
+                    report.wr(text);
+                }
+            }
+            else
+            {
+                dataIndex = Self.CtoN(R.Dalias);
+                if (Self.ReportData[dataIndex].Eof())
+                {
+                    CyleTec report = Self;
+                    AnsiString text = default(AnsiString);
+                    text.Data = Borland.Delphi.Units.System.__nb13b4484d67b9c3774c37499(" " + R.sout);
+                    report.wr(text);
+                }
+                else
+                {
+                    LanteVel.CyleTec.ec(ref info, Self, dataIndex, R.NField, ref R.fmt, ref R.sout);
+                }
+            }
+        }
+
+        private static void ev([In] ref k info, [In] CyleTec Self)
+        {
+            AldaTec.EkRowContent row = default(AldaTec.EkRowContent);
+            Self.CmReadField(ref row);
+            LanteVel.CyleTec.eu(ref info, Self, ref row);
+        }
+
+        private static void ew([In] ref k info, [In] CyleTec Self)
+        {
+            AldaTec.EkRowContent row = default(AldaTec.EkRowContent);
+            Self.CmReadField(ref row);
+            if (!row.Defined)
+            {
+                Self.DefineFieldNumber(ref row);
+                row.Defined = true;
+                Self.CmStream.Position = Self.CmPos;
+                Self.CmUpdateField(row.NField, row.DefinedType, row.Defined);
+            }
+
+            LanteVel.CyleTec.eu(ref info, Self, ref row);
+        }
+
+        private static void ey([In] CyleTec Self, [In] ref k info)
+        {
+            ArrayList udfArgs, args;
+            String command;
+            String empty = "";
+            args = null;
+            args = new ArrayList();
+            udfArgs = new ArrayList();
+            command = info.fldname;
+            Self.SplitArgs(command, ref args);
+            try
+            {
+                if (args.Count > 1)
+                {
+                    throw new BraviTo.EIllegalIFUse("Illegal using of \"endif\" command: " + info.fldname);
+                }
+
+                if (Self.Scs.ScLevel > 0)
+                {
+                    if (!BraviTo.Units.BraviTo.EkBaseLangControl[Self.Scs.CurrentTopScanInfo.EkLngId, 6])
+                    {
+                        throw new BraviTo.EIllegalIFUse("Error: \"endif\" is not expected: " + info.fldname);
+                    }
+
+                    while (Self.Scs.ScElsIfCount > 0)
+                    {
+                        Self.CmSaveEndIfItem(ref empty, ref empty, (UInt16)Self.Scs.CurrentScanNum);
+                        Self.Scs.ExitScan();
+                        Self.Scs.ScElsIfCount = (UInt16)(Self.Scs.ScElsIfCount - 1);
+                    }
+                    info.MPar = Self.KillPar();
+                    Self.CmSaveEndIfItem(ref info.fldoutstr, ref info.MPar, (UInt16)Self.Scs.CurrentScanNum);
+                    Self.Scs.ExitScan();
+                }
+                else
+                {
+                    throw new BraviTo.EIllegalIFUse("Error: \"endif\" must be after \"if\": " + info.fldname);
+                }
+            }
+            finally
+            {
+                if (args != null)
+                {
+                    TObjectHelper.Free(args);
+                }
+
+                if (udfArgs != null)
+                {
+                    TObjectHelper.Free(udfArgs);
+                }
+            }
+
+        }
+        
+        private static void ez([In] CyleTec Self, [In] ref k info)
+        {
+            ArrayList udfArgs;
+            EkReportDataItem dataItem;
+            Boolean newPage, noEof;
+            String condition;
+            Int32 len, udfId;
+            ArrayList args = null;
+            args = new ArrayList();
+            udfArgs = new ArrayList();
+            String command = info.fldname;
+            Self.SplitArgs(command, ref args);
+            try
+            {
+                if (args.Count > 1)
+                {
+                    throw new BraviTo.EIllegalIFUse("Illegal using of \"if\" command: " + info.fldname);
+                }
+
+                newPage = false;
+                noEof = false;
+                len = (args[0] as String).Length;
+                if ((args[0] as String)[len - 1] != ')')
+                {
+                    throw new BraviTo.EIllegalIFUse("Illegal using of \"if\" keyword: " + (args[0] as String));
+                }
+
+                condition = (args[0] as String).Trim();
+                udfArgs.Clear();
+                Self.ProcessUDFName(condition, udfArgs, out udfId);
+                String outText = "";
+                BraviTo.EkFieldFormat format = default(BraviTo.EkFieldFormat);
+                Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref condition, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
+                LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                Self.CmSaveExprEndItem();
+                info.MCmpos = Self.CmPos;
+                info.MPar = Self.KillPar();
+                dataItem = null;
+                Self.CmSaveIfItem(ref info.fldoutstr, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1), false);
+                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, condition, 4);
+                if (Self.LastBoundaryPnt == -1)
+                {
+                    Self.LastBoundaryPnt = Self.KwdPnt;
+                }
+            }
+            finally
+            {
+                if (args != null)
+                {
+                    TObjectHelper.Free(args);
+                }
+
+                if (udfArgs != null)
+                {
+                    TObjectHelper.Free(udfArgs);
+                }
+            }
+
+        }
+        
+        private static void fa([In] CyleTec Self, [In] ref k info)
+        {
+            ArrayList udfArgs;
+            EkReportDataItem dataItem;
+            Boolean newPage, noEof;
+            String whileText;
+            ArrayList args = null;
+            args = new ArrayList();
+            udfArgs = new ArrayList();
+            String command;
+            String emptyOut = "";
+            command = info.fldname;
+            Self.SplitArgs(command, ref args);
+            try
+            {
+                if (args.Count > 1)
+                {
+                    throw new BraviTo.EIllegalIFUse("Illegal using of \"Else\" command: " + info.fldname);
+                }
+
+                if (Self.Scs.ScLevel > 0)
+                {
+                    if (!BraviTo.Units.BraviTo.EkBaseLangControl[Self.Scs.CurrentTopScanInfo.EkLngId, 5])
+                    {
+                        throw new BraviTo.EIllegalIFUse("Error: \"else\" is not expected: " + info.fldname);
+                    }
+
+                    info.MPar = Self.KillPar();
+                    Self.CmSaveEndIfItem(ref info.fldoutstr, ref info.MPar, (UInt16)Self.Scs.CurrentScanNum);
+                    Self.Scs.ExitScan();
+                }
+                else
+                {
+                    throw new BraviTo.EIllegalIFUse("Error: \"else\" must be after \"if\": " + info.fldname);
+                }
+
+                info.MCmpos = Self.CmPos;
+                dataItem = null;
+                whileText = "";
+                newPage = false;
+                noEof = false;
+                info.MPar = "";
+                Self.CmSaveIfItem(ref emptyOut, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1), true);
+                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, whileText, 5);
+            }
+            finally
+            {
+                if (args != null)
+                {
+                    TObjectHelper.Free(args);
+                }
+
+                if (udfArgs != null)
+                {
+                    TObjectHelper.Free(udfArgs);
+                }
+            }
+
+        }
+        
+        private static void fc([In] CyleTec Self, [In] ref k info)
+        {
+            ArrayList udfArgs;
+            EkReportDataItem dataItem;
+            Boolean newPage, noEof;
+            String condition;
+            Int32 len, udfId;
+            ArrayList args = null;
+            args = new ArrayList();
+            udfArgs = new ArrayList();
+            String command = info.fldname;
+            Self.SplitArgs(command, ref args);
+            try
+            {
+                if (args.Count > 1)
+                {
+                    throw new BraviTo.EIllegalIFUse("Illegal using of \"elsif\" command: " + info.fldname);
+                }
+
+                len = (args[0] as String).Length;
+                if ((args[0] as String)[len - 1] != ')')
+                {
+                    throw new BraviTo.EIllegalIFUse("Illegal using of \"elsif\" keyword: " + (args[0] as String));
+                }
+
+                if (Self.Scs.ScLevel > 0)
+                {
+                    if (!BraviTo.Units.BraviTo.EkBaseLangControl[Self.Scs.CurrentTopScanInfo.EkLngId, 7])
+                    {
+                        throw new BraviTo.EIllegalIFUse("Error: \"elseif\" is not expected: " + info.fldname);
+                    }
+
+                    info.MPar = "";
+                    String emptyOut = "";
+                    Self.CmSaveEndIfItem(ref emptyOut, ref info.MPar, (UInt16)Self.Scs.CurrentScanNum);
+                    Self.Scs.ExitScan();
+                }
+                else
+                {
+                    throw new BraviTo.EIllegalIFUse("Error: \"elseif\" must be after \"if\": " + info.fldname);
+                }
+
+                info.MCmpos = Self.CmPos;
+                dataItem = null;
+                condition = "";
+                newPage = false;
+                noEof = false;
+                Self.CmSaveIfItem(ref info.fldoutstr, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1), true);
+                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, condition, 5);
+                condition = (args[0] as String).Trim();
+                udfArgs.Clear();
+                Self.ProcessUDFName(condition, udfArgs, out udfId);
+                String outText = "";
+                BraviTo.EkFieldFormat format = default(BraviTo.EkFieldFormat);
+                Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref condition, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
+                LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                Self.CmSaveExprEndItem();
+                info.MCmpos = Self.CmPos;
+                info.MPar = Self.KillPar();
+                dataItem = null;
+                Self.CmSaveIfItem(ref info.fldoutstr, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1), false);
+                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, condition, 7);
+                Self.Scs.ScElsIfCount = (UInt16)(Self.Scs.ScElsIfCount + 1);
+                if (Self.LastBoundaryPnt == -1)
+                {
+                    Self.LastBoundaryPnt = Self.KwdPnt;
+                }
+            }
+            finally
+            {
+                if (args != null)
+                {
+                    TObjectHelper.Free(args);
+                }
+
+                if (udfArgs != null)
+                {
+                    TObjectHelper.Free(udfArgs);
+                }
+            }
+
+        }
+        
+        private static void fd([In] CyleTec Self, [In] ref k info, Int32 ItemId)
+        {
+            String whileExpr = default(String);
+            Int32 udfId = default(Int32);
+            BraviTo.EkFieldFormat format = default(BraviTo.EkFieldFormat), argFormat = default(BraviTo.EkFieldFormat);
+            ArrayList udfArgs;
+            Int32 argIndex, argKind;
+            String alias, text;
+            EkReportDataItem dataItem;
+            Boolean newPage, noEof, removeNext, hasAlias, hasWhile;
+            Int32 subIndex, len;
+            String outText, arg;
+            ArrayList args = null;
+            args = new ArrayList();
+            udfArgs = new ArrayList();
+            String expr = info.fldname;
+            Self.SplitArgs(expr, ref args);
+            try
+            {
+                switch (ItemId)
+                {
+                case -11:
+                    {
+                        if (Self.Scs.ScLevel > 0)
+                        {
+                            if (Self.Scs.CurrentTopScanInfo.IsEntry)
+                            {
+                                throw new BraviTo.EIllegalScanUse("Error: Scanentry already exists for scan block: " + info.fldname);
+                            }
+
+                            if (Self.Scs.CurrentTopScanInfo.IsFooter)
+                            {
+                                throw new BraviTo.EIllegalScanUse("Error: Scanentry not allowed after scanfooter: " + info.fldname);
+                            }
+
+                            if (!BraviTo.Units.BraviTo.EkBaseLangControl[Self.Scs.CurrentTopScanInfo.EkLngId, 1])
+                            {
+                                throw new BraviTo.EIllegalScanUse("Error: Scanentry is not expected: " + info.fldname);
+                            }
+
+                            info.MPar = Self.KillPar();
+                            info.MCmpos = Self.CmPos;
+                            Self.CmSaveScanEntryItem(ref info.fldoutstr, ref info.MPar, (UInt16)Self.Scs.CurrentScanNum);
+                            Self.Scs.SetScanEntry(info.MCmpos, Self.Pnt);
+                        }
+                        else
+                        {
+                            throw new BraviTo.EIllegalScanUse("Error: Scanentry must be after scan: " + info.fldname);
+                        }
+
+                        break;
+                    }
+
+                case -3:
+                    {
+                        newPage = false;
+                        noEof = false;
+                        hasAlias = false;
+                        hasWhile = false;
+                        String head = args[0] as String;
+                        len = head.Length;
+                        if (head[len - 1] != ')')
+                        {
+                            throw new BraviTo.EIllegalScanUse("Illegal using of \"scan\" keyword: " + head);
+                        }
+
+                        text = head.Substring(Borland.Delphi.Units.System.Pos("(", head), len - Borland.Delphi.Units.System.Pos("(", head) - 1);
+                        alias = text.ToUpper().Trim();
+                        if (alias.Length > 0)
+                        {
+                            if (Self.CtoN(alias) < 0 || Self.CtoN(alias) > Self.ReportData.Count - 1)
+                            {
+                                throw new BraviTo.EIllegalScanUse("Scan Alias not found: " + text);
+                            }
+
+                            hasAlias = true;
+                        }
+
+                        argIndex = 1;
+                        removeNext = false;
+                        while (argIndex <= args.Count - 1)
+                        {
+                            if (removeNext)
+                            {
+                                args.RemoveAt(argIndex);
+                                removeNext = false;
+                            }
+                            else
+                            {
+                                removeNext = false;
+                                arg = (args[argIndex] as String).Trim().ToLower();
+                                if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747("page", arg) == 0)
+                                {
+                                    newPage = true;
+                                    removeNext = true;
+                                }
+                                else if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747("noeof", arg) == 0)
+                                {
+                                    noEof = true;
+                                    removeNext = true;
+                                }
+                                else if (arg.Length > 7 && Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747("while(", Borland.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(arg, 1, 6)) == 0)
+                                {
+                                    if (')' == arg[arg.Length - 1])
+                                    {
+                                        if (hasWhile)
+                                        {
+                                            throw new BraviTo.EIllegalScanUse("More than one \"while\" function is not allowed in command " + expr);
+                                        }
+
+                                        hasWhile = true;
+                                        removeNext = true;
+                                        whileExpr = (args[argIndex] as String).Trim();
+                                        udfArgs.Clear();
+                                        Self.ProcessUDFName(whileExpr, udfArgs, out udfId);
+                                    }
+                                    else
+                                    {
+                                        argIndex = argIndex + 1;
+                                    }
+                                }
+                                else
+                                {
+                                    argIndex = argIndex + 1;
+                                }
+                            }
+                        }
+
+                        if (hasWhile)
+                        {
+                            outText = "";
+                            Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref whileExpr, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
+                            LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                            Self.CmSaveExprEndItem();
+                        }
+
+                        info.MCmpos = Self.CmPos;
+                        info.MPar = Self.KillPar();
+                        dataItem = null;
+                        if (hasAlias)
+                        {
+                            dataItem = Self.ReportData[Self.CtoN(alias)];
+                        }
+
+                        if (!hasAlias && !hasWhile)
+                        {
+                            throw new BraviTo.EIllegalScanUse("Either \"scan\" with DataSet or \"while\" function must be present in command " + expr);
+                        }
+
+                        if (hasWhile)
+                        {
+                            Self.CmSaveScanWhileItem(ref info.fldoutstr, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1));
+                            Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, whileExpr, 0);
+                        }
+                        else
+                        {
+                            Self.CmSaveScanItem(ref info.fldoutstr, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1));
+                            Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, false, "", 0);
+                        }
+
+                        if (Self.LastBoundaryPnt == -1)
+                        {
+                            Self.LastBoundaryPnt = Self.KwdPnt;
+                        }
+
+                        break;
+                    }
+
+                }
+
+                for (argIndex = 1; argIndex <= args.Count - 1; argIndex++)
+                {
+                    udfArgs.Clear();
+                    expr = args[argIndex] as String;
+                    if (LanteVel.CyleTec.dp(Self, ref expr, ref format) != 1)
+                    {
+                        throw new BraviTo.EIllegalScanUse("Cannot process expression " + (args[argIndex] as String) + " in scan command " + info.fldname);
+                    }
+
+                    if (format.fmtnumber != 0)
+                    {
+                        throw new BraviTo.EIllegalScanUse("Format function " + (args[argIndex] as String) + " not allowed in scan command " + info.fldname);
+                    }
+
+                    if (!Self.ProcessUDFName(expr, udfArgs, out udfId))
+                    {
+                        throw new BraviTo.EIllegalFunctionUse("Function not found: " + (args[argIndex] as String));
+                    }
+
+                    switch (udfId)
+                    {
+                    case -3:
+                    case -2:
+                    case -1:
+                        {
+                            arg = udfArgs[0] as String;
+                            argKind = LanteVel.CyleTec.dp(Self, ref arg, ref argFormat);
+                            if (argFormat.fmtnumber != 0)
+                            {
+                                throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + arg + " - format function not allowed in scan command in expression " + expr);
+                            }
+
+                            if (argKind < -2 || argKind > 1)
+                            {
+                                throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + arg + 
+                                " - datafield, variable or UDF expected as first argument in expression " + expr);
+                            }
+
+                            arg = udfArgs[1] as String;
+                            argKind = LanteVel.CyleTec.dp(Self, ref arg, ref argFormat);
+                            if (argFormat.fmtnumber != 0)
+                            {
+                                throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + arg + " - format function not allowed in scan command in expression " + expr);
+                            }
+
+                            if (argKind != 0)
+                            {
+                                throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + arg + 
+                                " - report variable expected as second argument in expression " + expr);
+                            }
+
+                            if (udfArgs.Count > 2)
+                            {
+                                arg = (udfArgs[2] as String).Trim().ToUpper();
+                                if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(arg, "NORESET") != 0)
+                                {
+                                    throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + arg + 
+                                    " - symbol \")\" or keyword \"NORESET\" expected as third argument in expression " + expr);
+                                }
+                            }
+
+                            break;
+                        }
+
+                    case -4:
+                        {
+                            for (subIndex = 0; subIndex <= udfArgs.Count - 1; subIndex++)
+                            {
+                                arg = udfArgs[subIndex] as String;
+                                argKind = LanteVel.CyleTec.dp(Self, ref arg, ref argFormat);
+                                if (argFormat.fmtnumber != 0)
+                                {
+                                    throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + arg + 
+                                    " - format function not allowed in scan command in expression " + expr);
+                                }
+
+                                if (argKind != 0)
+                                {
+                                    throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + arg + 
+                                    " - report variable expected as argument in expression " + expr);
+                                }
+
+                            }
+
+                            break;
+                        }
+
+                    }
+
+                    outText = "";
+                    Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref expr, ref outText, ref format), false, false, (UInt16)Self.Scs.CurrentScanNum);
+                    LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                    Self.CmSaveExprEndItem();
+                }
+
+                switch (ItemId)
+                {
+                case -12:
+                    {
+                        if (Self.Scs.ScLevel > 0)
+                        {
+                            if (Self.Scs.CurrentTopScanInfo.IsFooter)
+                            {
+                                throw new BraviTo.EIllegalScanUse("Error: Scanfooter already exists for scan block: " + info.fldname);
+                            }
+
+                            if (!BraviTo.Units.BraviTo.EkBaseLangControl[Self.Scs.CurrentTopScanInfo.EkLngId, 2])
+                            {
+                                throw new BraviTo.EIllegalScanUse("Error: Scanfooter is not expected: " + info.fldname);
+                            }
+
+                            Self.CmSaveScanSkipItem((UInt16)Self.Scs.CurrentScanNum);
+                            if (Self.Scs.CurrentTopScanInfo.IsWhile)
+                            {
+                                text = Self.Scs.CurrentTopScanInfo.WhileString;
+                                udfArgs.Clear();
+                                if (!Self.ProcessUDFName(text, udfArgs, out udfId))
+                                {
+                                    throw new BraviTo.EIllegalFunctionUse("Function not found: " + text);
+                                }
+
+                                outText = "";
+                                Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref text, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
+                                LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                                Self.CmSaveExprEndItem();
+                            }
+
+                            info.MPar = Self.KillPar();
+                            info.MCmpos = Self.CmPos;
+                            Self.CmSaveScanFooterItem(ref info.fldoutstr, ref info.MPar, (UInt16)Self.Scs.CurrentScanNum);
+                            Self.Scs.SetScanFooter(info.MCmpos, Self.Pnt);
+                        }
+                        else
+                        {
+                            throw new BraviTo.EIllegalScanUse("Error: Scanfooter must be after Scan: " + info.fldname);
+                        }
+
+                        break;
+                    }
+
+                case -4:
+                    {
+                        if (Self.Scs.ScLevel > 0)
+                        {
+                            if (!BraviTo.Units.BraviTo.EkBaseLangControl[Self.Scs.CurrentTopScanInfo.EkLngId, 3])
+                            {
+                                throw new BraviTo.EIllegalScanUse("Error: Endscan is not expected: " + info.fldname);
+                            }
+
+                            if (!Self.Scs.CurrentTopScanInfo.IsFooter)
+                            {
+                                Self.CmSaveScanSkipItem((UInt16)Self.Scs.CurrentScanNum);
+                            }
+
+                            if (Self.Scs.CurrentTopScanInfo.IsWhile && !Self.Scs.CurrentTopScanInfo.IsFooter)
+                            {
+                                text = Self.Scs.CurrentTopScanInfo.WhileString;
+                                udfArgs.Clear();
+                                if (!Self.ProcessUDFName(text, udfArgs, out udfId))
+                                {
+                                    throw new BraviTo.EIllegalFunctionUse("Function not found: " + text);
+                                }
+
+                                outText = "";
+                                Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref text, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
+                                LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                                Self.CmSaveExprEndItem();
+                            }
+
+                            info.MPar = Self.KillPar();
+                            Self.CmSaveEndScanItem(ref info.fldoutstr, ref info.MPar, (UInt16)Self.Scs.CurrentScanNum);
+                            Self.Scs.ExitScan();
+                        }
+                        else
+                        {
+                            throw new BraviTo.EIllegalScanUse("Error: Endscan must be after scan: " + info.fldname);
+                        }
+
+                        break;
+                    }
+
+                }
+
+            }
+            finally
+            {
+                if (args != null)
+                {
+                    TObjectHelper.Free(args);
+                }
+
+                if (udfArgs != null)
+                {
+                    TObjectHelper.Free(udfArgs);
+                }
+            }
+
+        }
+        
+        private static String fe(Byte[] pnt, Int32 index, Int32 ln)
+        {
+            Char ch, prev;
+            Int32 pos;
+            String result = "";
+            prev = ' ';
+            for (pos = 1; pos <= ln; pos++)
+            {
+                ch = (Char)pnt[index + pos - 1];
+                if (ch == '{' && prev != '\\')
+                {
+                    result += "{";
+                }
+
+                if (ch == '}' && prev != '\\')
+                {
+                    result += "}";
+                }
+
+                prev = ch;
+            }
+
+            return result;
+        }
+
+        private static String ff(String st)
+        {
+            Char ch, prev;
+            Int32 pos, count;
+            String result = "";
+            prev = ' ';
+            count = st?.Length ?? 0;
+            for (pos = 1; pos <= count; pos++)
+            {
+                ch = st[pos - 1];
+                if (ch == '{' && prev != '\\')
+                {
+                    result += "{";
+                }
+
+                if (ch == '}' && prev != '\\')
+                {
+                    result += "}";
+                }
+
+                prev = ch;
+            }
+
+            return result;
+        }
+
+        private static String fh(String s)
+        {
+            Char ch;
+            Int32 pos, count;
+            Char prev;
+            String result;
+            count = s?.Length ?? 0;
+            result = "";
+            prev = ' ';
+            s += " ";
+            for (pos = 1; pos <= count; pos++)
+            {
+                ch = s[pos - 1];
+                Char next = s[pos + 1 - 1];
+                if (ch == '{' && next != '}')
+                {
+                    result += "{";
+                }
+
+                if (ch == '}' && prev != '{')
+                {
+                    result += "}";
+                }
+
+                prev = ch;
+            }
+
+            return result;
+        }
+
+        private static void fi([In] ref k info, [In] CyleTec Self, String SMpar)
+        {
+            Int32 depth;
+            Boolean firstFlag = false, secondFlag = false;
+            AldaTec.EkRowContent row = default(AldaTec.EkRowContent);
+            String balance = ff(SMpar);
+            for (depth = 1; Self.CmLastId != -24 && depth > 0; )
+            {
+                Self.CmReadItemInfo();
+                switch (Self.CmLastId)
+                {
+                case -24:
+                    {
+                        if (depth > 1)
+                        {
+                            Self.CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                            balance += ff(info.fldoutstr + info.MPar);
+                            depth = depth - 1;
+                        }
+
+                        else
+                        {
+                            Self.CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                            depth = depth - 1;
+                        }
+
+                        break;
+                    }
+
+                case -23:
+                    {
+                        Self.CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn, ref info.MElseFlag);
+                        balance += ff(info.fldoutstr + info.MPar);
+                        depth = depth + 1;
+                        break;
+                    }
+
+                case -13:
+                    {
+                        Self.CmReadExprBeginItem(ref row, ref firstFlag, ref secondFlag, ref info.Mn);
+                        balance += ff(row.sout);
+                        while (Self.CmLastId != -14)
+                        {
+                            Self.CmReadItemInfo();
+                            Self.CmStream.Position = Self.CmStream.Position + Self.CmSkip;
+                        }
+
+                        break;
+                    }
+
+                case -5:
+                    {
+                        Self.CmReadBlocItem();
+                        balance += LanteVel.CyleTec.fe(Self.PFile, Self.CmLastPnt - 1, Self.Pnt - Self.CmLastPnt);
+                        break;
+                    }
+
+                case -16:
+                    {
+                        String raw = "";
+                        Self.CmReadRawItem(ref raw);
+                        balance += ff(raw);
+                        break;
+                    }
+
+                case -12:
+                    {
+                        Self.CmReadScanFooterItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                        balance += ff(info.fldoutstr + info.MPar);
+                        break;
+                    }
+
+                case -11:
+                    {
+                        Self.CmReadScanEntryItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                        balance += ff(info.fldoutstr + info.MPar);
+                        break;
+                    }
+
+                case -4:
+                    {
+                        Self.CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                        balance += ff(info.fldoutstr + info.MPar);
+                        break;
+                    }
+
+                case -3:
+                case -21:
+                    {
+                        if (Self.CmLastId == -3)
+                        {
+                            Self.CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                        }
+
+                        else
+                        {
+                            Self.CmReadScanWhileItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                        }
+
+                        balance += ff(info.fldoutstr + info.MPar);
+                        break;
+                    }
+
+                case -2:
+                case -1:
+                case 0:
+                case 2:
+                case 3:
+                case 4:
+                case 5:
+                    {
+                        Self.CmReadField(ref row);
+                        balance += ff(row.sout);
+                        break;
+                    }
+
+                default:
+                    {
+                        Self.CmStream.Position = Self.CmStream.Position + Self.CmSkip;
+                        break;
+                    }
+
+                }
+
+            }
+
+            Self.Scs.CurrentScanInfo.EmptyBalance = LanteVel.CyleTec.fh(balance);
+            return;
+        }
+
+        private static void fj([In] CyleTec Self, [In] ref k info)
+        {
+            LanteVel.CyleTec.fi(ref info, Self, info.MPar);
+            Self.CmStream.Position = Self.Scs.CurrentScanInfo.CmPosition;
+            Self.CmReadItemInfo();
+            Self.CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn, ref info.MElseFlag);
+            Self.Pnt = Self.Scs.ScanPnt;
+            Self.Scs.CurrentScanInfo.FullBalance = 0;
+            Self.Scs.CurrentScanInfo.Balance = true;
+        }
+
+        private static void fk([In] ref k info, [In] CyleTec Self, String SMpar)
+        {
+            Int32 depth;
+            Boolean firstFlag = false, secondFlag = false;
+            AldaTec.EkRowContent row = default(AldaTec.EkRowContent);
+            String balance = ff(SMpar);
+            for (depth = 1; Self.CmLastId != -4 && depth > 0; )
+            {
+                Self.CmReadItemInfo();
+                switch (Self.CmLastId)
+                {
+                case -4:
+                    {
+                        if (depth > 1)
+                        {
+                            Self.CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                            balance += ff(info.fldoutstr + info.MPar);
+                            depth = depth - 1;
+                        }
+
+                        else
+                        {
+                            Self.CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                            depth = depth - 1;
+                        }
+
+                        break;
+                    }
+
+                case -24:
+                    {
+                        Self.CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                        balance += ff(info.fldoutstr + info.MPar);
+                        break;
+                    }
+
+                case -23:
+                    {
+                        Self.CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn, ref info.MElseFlag);
+                        balance += ff(info.fldoutstr + info.MPar);
+                        break;
+                    }
+
+                case -13:
+                    {
+                        Self.CmReadExprBeginItem(ref row, ref firstFlag, ref secondFlag, ref info.Mn);
+                        balance += ff(row.sout);
+                        while (Self.CmLastId != -14)
+                        {
+                            Self.CmReadItemInfo();
+                            Self.CmStream.Position = Self.CmStream.Position + Self.CmSkip;
+                        }
+
+                        break;
+                    }
+
+                case -5:
+                    {
+                        Self.CmReadBlocItem();
+                        balance += LanteVel.CyleTec.fe(Self.PFile, Self.CmLastPnt - 1, Self.Pnt - Self.CmLastPnt);
+                        break;
+                    }
+
+                case -16:
+                    {
+                        String raw = "";
+                        Self.CmReadRawItem(ref raw);
+                        balance += ff(raw);
+                        break;
+                    }
+
+                case -12:
+                    {
+                        Self.CmReadScanFooterItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                        balance += ff(info.fldoutstr + info.MPar);
+                        break;
+                    }
+
+                case -11:
+                    {
+                        Self.CmReadScanEntryItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                        balance += ff(info.fldoutstr + info.MPar);
+                        break;
+                    }
+
+                case -3:
+                case -21:
+                    {
+                        if (Self.CmLastId == -3)
+                        {
+                            Self.CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                        }
+
+                        else
+                        {
+                            Self.CmReadScanWhileItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                        }
+
+                        balance += ff(info.fldoutstr + info.MPar);
+                        depth = depth + 1;
+                        break;
+                    }
+
+                case -2:
+                case -1:
+                case 0:
+                case 2:
+                case 3:
+                case 4:
+                case 5:
+                    {
+                        Self.CmReadField(ref row);
+                        balance += ff(row.sout);
+                        break;
+                    }
+
+                default:
+                    {
+                        Self.CmStream.Position = Self.CmStream.Position + Self.CmSkip;
+                        break;
+                    }
+
+                }
+
+            }
+
+            Self.Scs.CurrentScanInfo.EmptyBalance = LanteVel.CyleTec.fh(balance);
+            return;
+        }}
+    
+}

@@ -1,0 +1,40 @@
+using System;
+using Borland.Delphi;
+using AldaTec;
+
+namespace RalraFen
+{
+	[TUnitName("RalraFen")]
+	public class EkGetMem : IDisposable
+	{
+	}
+
+	[TUnitName("RalraFen")]
+	public class EKReplTable : IDisposable
+	{
+	}
+
+	[TUnitName("RalraFen")]
+	public class EkStream : IDisposable
+	{
+	}
+
+	/// <summary>
+	/// The style, font and colour tables all derive from EKReplTable, so each is IDisposable
+	/// through it and should be disposed.
+	/// </summary>
+	[TUnitName("RalraFen")]
+	public class EKStyleStrings : EKReplTable
+	{
+	}
+
+	[TUnitName("RalraFen")]
+	public class EKFontStrings : EKReplTable
+	{
+	}
+
+	[TUnitName("RalraFen")]
+	public class EKColorStrings : EKReplTable
+	{
+	}
+}
