@@ -29,40 +29,75 @@ namespace AldaTec
 	[ToolboxItem(false)]
 	public abstract class EkBaseReport : System.ComponentModel.Component, IDisposable
 	{
-	}
+		internal EkReportDataCollection FReportData;
+		internal EkVarList FVarList;
 
-	/// <summary>
-	/// Hashtable keyed and valued by object.
-	/// </summary>
-	public class EkVarList : System.Collections.Hashtable
-	{
-	}
+		public EkBaseReport() : base()
+		{
+			FReportData = new EkReportDataCollection();
+			FVarList = new EkVarList();
+			FVarList.OwnerBaseReport = this;
+		}
 
-	/// <summary>
-	/// CollectionBase gives indexed access over a list that grows as needed.
-	/// </summary>
-	public class EkReportDataCollection : System.Collections.CollectionBase
-	{
-	}
+		/// <summary>
+		/// The data sources, in the order their letters a, b, c ... name them.
+		/// </summary>
+		[Browsable(false)]
+		public EkReportDataCollection ReportData
+		{
+			get
+			{
+				return FReportData;
+			}
+		}
 
-	public class EkReportDataItem
-	{
-	}
-
-	public class EkCmArrayList
-	{
+		/// <summary>
+		/// The report variables, each an EkReportVariable under its name.
+		/// </summary>
+		[Browsable(false)]
+		public EkVarList VarList
+		{
+			get
+			{
+				return FVarList;
+			}
+		}
 	}
 
 	public partial class EkExpression : IDisposable
 	{
+		public void Dispose()
+		{
+		}
 	}
 
 	public partial class EkOperationStack : IDisposable
 	{
+		public void Dispose()
+		{
+		}
 	}
 
 	public class EkReportVariable
 	{
+		internal Object FValue;
+
+		public Object Value
+		{
+			get
+			{
+				return FValue;
+			}
+			set
+			{
+				FValue = value;
+			}
+		}
+
+		public void Free()
+		{
+			TObjectHelper.Free((Object)this);
+		}
 	}
 
 	public class EkDataField

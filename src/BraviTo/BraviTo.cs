@@ -45,97 +45,6 @@ namespace BraviTo
 		udfrImage=4,
 		udfrMemoryStream=8
 	}
-
-	/// <summary>
-	/// Each exception type below has the three usual constructors, which pass message and inner
-	/// exception to Exception.
-	/// </summary>
-	public class EBadRtfFormat : Exception
-	{
-		public EBadRtfFormat()
-		{
-		}
-
-		public EBadRtfFormat(string message) : base(message)
-		{
-		}
-
-		public EBadRtfFormat(string message, Exception innerException) : base(message, innerException)
-		{
-		}
-	}
-
-	public class EIOError : Exception
-	{
-		public EIOError()
-		{
-		}
-
-		public EIOError(string message) : base(message)
-		{
-		}
-
-		public EIOError(string message, Exception innerException) : base(message, innerException)
-		{
-		}
-	}
-
-	public class EIllegalScanUse : Exception
-	{
-		public EIllegalScanUse()
-		{
-		}
-
-		public EIllegalScanUse(string message) : base(message)
-		{
-		}
-
-		public EIllegalScanUse(string message, Exception innerException) : base(message, innerException)
-		{
-		}
-	}
-
-	public class EIllegalFunctionUse : Exception
-	{
-		public EIllegalFunctionUse()
-		{
-		}
-
-		public EIllegalFunctionUse(string message) : base(message)
-		{
-		}
-
-		public EIllegalFunctionUse(string message, Exception innerException) : base(message, innerException)
-		{
-		}
-	}
-
-	public class EIllegalIFUse : Exception
-	{
-		public EIllegalIFUse()
-		{
-		}
-
-		public EIllegalIFUse(string message) : base(message)
-		{
-		}
-
-		public EIllegalIFUse(string message, Exception innerException) : base(message, innerException)
-		{
-		}
-	}
-}
-namespace ObneNix
-{
-	using System;
-	using System.Windows.Forms;
-	using System.ComponentModel;
-	using System.Collections;
-	using System.Drawing;
-
-	public class FunctionsForm : System.Windows.Forms.Form
-	{
-	}
 }
 namespace BriroZo
 {
@@ -146,20 +55,11 @@ namespace BriroZo
 	using System.Drawing.Design;
 	using BraviTo;
 
-	[Serializable]
-	[ToolboxItem(false)]
-	[DesignTimeVisible(false)]
-	public class EkUDF : System.ComponentModel.Component
-	{
-	}
-
-	[Serializable]
-	public class EkUDFCollection : System.Collections.CollectionBase
-	{
-	}
-
 	public class EkUDFListDesigner : System.ComponentModel.Design.ComponentDesigner
 	{
+		internal IDesignerHost host;
+		internal ISelectionService selectionService;
+		internal IEventBindingService eventBindingService;
 	}
 
 	[ToolboxBitmap(typeof(EkUDFList))]
@@ -167,10 +67,61 @@ namespace BriroZo
 	[Designer(typeof(EkUDFListDesigner))]
 	public class EkUDFList : System.ComponentModel.Component, IDisposable
 	{
+		internal EkUDFCollection FFunctions;
+		internal ObneNix.FunctionsForm FDesignerForm;
+
+		public EkUDFList() : base()
+		{
+			FFunctions = new EkUDFCollection(this);
+		}
+
+		public EkUDFCollection Functions
+		{
+			get
+			{
+				return FFunctions;
+			}
+		}
+
+		/// <summary>
+		/// The editor form open on this list at design time, or null.
+		/// </summary>
+		[Browsable(false)]
+		public ObneNix.FunctionsForm DesignerForm
+		{
+			get
+			{
+				return FDesignerForm;
+			}
+			set
+			{
+				FDesignerForm = value;
+			}
+		}
+
+		/// <summary>
+		/// Index of the function with this name, in any case, or -1.
+		/// </summary>
+		public int FindFunction(string Name)
+		{
+			for (int i = 0; i < FFunctions.Count; i++)
+			{
+				if (String.Compare(FFunctions[i].FunctionName, Name, StringComparison.OrdinalIgnoreCase) == 0)
+				{
+					return i;
+				}
+			}
+			return -1;
+		}
 	}
 
+	/// <summary>
+	/// Args holds the argument values in order; the handler puts the function's value in Result.
+	/// </summary>
 	public class EkUDFEventArgs : EventArgs
 	{
+		public object[] Args;
+		public object Result;
 	}
 
 	public delegate void EkUDFOnCalculate(Object Sender,EkUDFEventArgs e);

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Borland.Delphi;
 using BraviTo;
 using BriroZo;
+using bl = BraviTo.EkDataType;
 
 namespace BraviTo
 {

@@ -7,6 +7,7 @@ namespace LanteVel
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
     using AldaTec;
+    using k = FieldState;
 
     #pragma warning disable 162, 219, 414
     
@@ -15,6 +16,154 @@ namespace LanteVel
     /// </summary>
     public partial class CyleTec : EkBaseRTFReport
     {
+        /// <summary>
+        /// Takes the spaces outside quotes and [ ] out of a field's text and tells its kind: -1 data
+        /// field by name, -2 by number, 0 report variable, 1 function call, 2 string, 3 number,
+        /// 4 date, 5 True or False. There are no format functions, so Format stays zero.
+        /// </summary>
+        private static Int32 dp([In] CyleTec Self, ref String Expr, ref BraviTo.EkFieldFormat Format)
+        {
+            Char quote = '\0';
+            Int32 brackets = 0, colon, paren;
+            String result = "";
+            Decimal number;
+            foreach (Char ch in Expr)
+            {
+                if (quote != '\0')
+                {
+                    if (ch == quote)
+                    {
+                        quote = '\0';
+                    }
+                }
+                else if (ch == '"' || ch == '\'' || ch == '~')
+                {
+                    quote = ch;
+                }
+                else if (ch == '[' || ch == ']')
+                {
+                    brackets += ch == '[' ? 1 : -1;
+                }
+                else if (ch == ' ' && brackets == 0)
+                {
+                    continue;
+                }
+                result += ch;
+            }
+            Expr = result;
+            Format = default(BraviTo.EkFieldFormat);
+            colon = result.IndexOf(':');
+            paren = result.IndexOf('(');
+            if (result.Length > 1 && (result[0] == '"' || result[0] == '\'' || result[0] == '~') && result[result.Length - 1] == result[0])
+            {
+                return 2;
+            }
+            if (result.Length > 1 && result[0] == '{' && result[result.Length - 1] == '}')
+            {
+                return 4;
+            }
+            if (String.Compare(result, "TRUE", true) == 0 || String.Compare(result, "FALSE", true) == 0)
+            {
+                return 5;
+            }
+            if (Decimal.TryParse(result, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number))
+            {
+                return 3;
+            }
+            if (colon > 0 && (paren < 0 || paren > colon))
+            {
+                return paren == colon + 1 ? -2 : -1;
+            }
+            if (paren > 0 && result.EndsWith(")"))
+            {
+                return 1;
+            }
+            return 0;
+        }
+
+        private static void ec([In] ref k info, [In] CyleTec Self, Int32 DataIndex, Int32 NField, ref BraviTo.EkFieldFormat Format, ref String Sout)
+        {
+            Self.WriteValue(Self.ReportData[DataIndex].GetItemByIndex(NField), Sout);
+        }
+
+        /// <summary>
+        /// The EkRowContent of an expression: NField is the function's id.
+        /// </summary>
+        private static AldaTec.EkRowContent eg(Int32 FuncId, ref String Expr, ref String OutText, ref BraviTo.EkFieldFormat Format)
+        {
+            AldaTec.EkRowContent result = default(AldaTec.EkRowContent);
+            result.stestf = Expr;
+            result.sout = OutText;
+            result.Dalias = "";
+            result.Field = Expr;
+            result.NField = FuncId;
+            result.fmt = Format;
+            result.ftype = AldaTec.EkRcTypes.rcsimple;
+            result.DefinedType = AldaTec.EkRcTypes.rcsimple;
+            result.Defined = true;
+            return result;
+        }
+
+        /// <summary>
+        /// Compiles the arguments of a call after its -13 item: a nested call as its own -13 / -14
+        /// pair (with OutFlag and CondFlag as its flags, one Level deeper), anything else as a plain
+        /// field item. The count must lie within the function's bounds.
+        /// </summary>
+        private static void eh([In] CyleTec Self, Int32 FuncId, ArrayList Args, Int32 Level, Int32 OutFlag, Int32 CondFlag)
+        {
+            Int32 argMin = 0, argMax = 0, kind, udfId;
+            String name = "", arg, outText = "";
+            BraviTo.EkFieldFormat format = default(BraviTo.EkFieldFormat);
+            ArrayList udfArgs;
+            AldaTec.EkRowContent row;
+            if (FuncId < 0)
+            {
+                foreach (BraviTo.EKBaseFunctionIDs function in BraviTo.Units.BraviTo.EkBaseFunctions)
+                {
+                    if (function.id == FuncId)
+                    {
+                        name = function.name;
+                        argMin = function.argmin;
+                        argMax = function.argmax;
+                    }
+                }
+            }
+            else
+            {
+                name = Self.UDFList.Functions[FuncId].FunctionName;
+                argMin = Self.UDFList.Functions[FuncId].ArgMinCount;
+                argMax = Self.UDFList.Functions[FuncId].ArgMaxCount;
+            }
+
+            if (Args.Count < argMin || Args.Count > argMax)
+            {
+                throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + name + " takes " + argMin.ToString() + " to " + argMax.ToString() + " arguments, not " + Args.Count.ToString());
+            }
+
+            foreach (String argText in Args)
+            {
+                arg = argText;
+                kind = LanteVel.CyleTec.dp(Self, ref arg, ref format);
+                if (kind == 1)
+                {
+                    udfArgs = new ArrayList();
+                    if (!Self.ProcessUDFName(arg, udfArgs, out udfId))
+                    {
+                        throw new BraviTo.EIllegalFunctionUse("Function not found: " + arg);
+                    }
+
+                    Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref arg, ref outText, ref format), OutFlag != 0, CondFlag != 0, (UInt16)Self.Scs.CurrentScanNum);
+                    LanteVel.CyleTec.eh(Self, udfId, udfArgs, Level + 1, 0, 0);
+                    Self.CmSaveExprEndItem();
+                }
+                else
+                {
+                    row = Self.DefineField(kind, arg, arg, "");
+                    Self.CmSaveField(kind, ref row);
+                }
+            }
+        }
+
         private static void eu([In] ref k info, [In] CyleTec Self, ref EkRowContent R)
         {
             Int32 dataIndex;

@@ -7,16 +7,25 @@ namespace RalraFen
 	[TUnitName("RalraFen")]
 	public class EkGetMem : IDisposable
 	{
+		public void Dispose()
+		{
+		}
 	}
 
 	[TUnitName("RalraFen")]
 	public class EKReplTable : IDisposable
 	{
+		public void Dispose()
+		{
+		}
 	}
 
 	[TUnitName("RalraFen")]
 	public class EkStream : IDisposable
 	{
+		public void Dispose()
+		{
+		}
 	}
 
 	/// <summary>

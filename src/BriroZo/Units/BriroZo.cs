@@ -1,0 +1,11 @@
+using System.Runtime.CompilerServices;
+namespace BriroZo.Units
+{
+	public sealed class BriroZo
+	{
+		static BriroZo()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(Borland.Delphi.Units.System).TypeHandle);
+		}
+	}
+}

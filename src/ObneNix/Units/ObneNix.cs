@@ -1,0 +1,11 @@
+using System.Runtime.CompilerServices;
+namespace ObneNix.Units
+{
+	public sealed class ObneNix
+	{
+		static ObneNix()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(Borland.Delphi.Units.System).TypeHandle);
+		}
+	}
+}
