@@ -1077,7 +1077,7 @@ namespace LanteVel
             Boolean firstFlag = false, secondFlag = false;
             AldaTec.EkRowContent row = default(AldaTec.EkRowContent);
             String balance = ff(SMpar);
-            for (depth = 1; Self.CmLastId != -4 && depth > 0; )
+            for (depth = 1; depth > 0; )
             {
                 Self.CmReadItemInfo();
                 switch (Self.CmLastId)
