@@ -60,6 +60,34 @@ namespace BriroZo
 		internal IDesignerHost host;
 		internal ISelectionService selectionService;
 		internal IEventBindingService eventBindingService;
+
+		public override void Initialize(IComponent component)
+		{
+			base.Initialize(component);
+			host = (IDesignerHost)GetService(typeof(IDesignerHost));
+			selectionService = (ISelectionService)GetService(typeof(ISelectionService));
+			eventBindingService = (IEventBindingService)GetService(typeof(IEventBindingService));
+		}
+
+		public override DesignerVerbCollection Verbs
+		{
+			get
+			{
+				return new DesignerVerbCollection(new DesignerVerb[] { new DesignerVerb("Edit functions...", new EventHandler(EditFunctions)) });
+			}
+		}
+
+		/// <summary>
+		/// Opens the editor form on the list.
+		/// </summary>
+		internal void EditFunctions(object sender, EventArgs e)
+		{
+			ObneNix.FunctionsForm form = new ObneNix.FunctionsForm();
+			form.Owner = Component;
+			form.OwnerDesigner = this;
+			((EkUDFList)Component).DesignerForm = form;
+			form.Show();
+		}
 	}
 
 	[ToolboxBitmap(typeof(EkUDFList))]
