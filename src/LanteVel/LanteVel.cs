@@ -31,7 +31,8 @@ namespace LanteVel
 		public Boolean IsFooter;
 		/// <summary>
 		/// Compiled stream positions of the opening item, the scanentry and scanfooter items and the
-		/// closing item; template positions of the opening, scanentry and scanfooter fields.
+		/// closing item of an if block; template positions of the opening, scanentry and scanfooter
+		/// fields.
 		/// </summary>
 		public Int32 CmPosition;
 		public Int32 EntryCmPosition;
@@ -513,7 +514,7 @@ namespace LanteVel
 		{
 			Int32 p = Borland.Delphi.Units.System.Pos("(", Text);
 			String name = (p > 0 ? Text.Substring(0, p - 1) : Text).Trim().ToUpper();
-			if (p > 0 && Text.EndsWith(")"))
+			if (p > 0)
 			{
 				SplitArgs(Text.Substring(p, Text.Length - p - 1), ref Args);
 			}
@@ -1110,7 +1111,6 @@ namespace LanteVel
 
 		internal void CmSaveEndScanItem(ref String Fldoutstr, ref String MPar, UInt16 ScanNum)
 		{
-			Scs[ScanNum].EndCmPosition = CmPos;
 			CmSaveCommandItem(-4, Fldoutstr, MPar, ScanNum);
 		}
 

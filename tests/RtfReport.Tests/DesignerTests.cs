@@ -1,5 +1,6 @@
 using System.ComponentModel.Design;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using BraviTo;
 using BriroZo;
@@ -80,6 +81,18 @@ namespace RtfReport.Tests
             Assert.Equal(new[] { "UDF2" }, Names());
             Assert.Equal(0, Rows.SelectedIndices[0]);
             Form.Close();
+        }
+
+        [Fact]
+        public void InsertDeleteAndEscapeKeys()
+        {
+            MethodInfo keyUp = typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance);
+            keyUp.Invoke(Form, new object[] { new KeyEventArgs(Keys.Insert) });
+            keyUp.Invoke(Form, new object[] { new KeyEventArgs(Keys.Insert) });
+            keyUp.Invoke(Form, new object[] { new KeyEventArgs(Keys.Delete) });
+            Assert.Equal(new[] { "UDF1" }, Names());
+            keyUp.Invoke(Form, new object[] { new KeyEventArgs(Keys.Escape) });
+            Assert.Null(list.DesignerForm);
         }
 
         [Fact]
