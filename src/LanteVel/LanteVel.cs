@@ -30,17 +30,13 @@ namespace LanteVel
 		public Boolean IsEntry;
 		public Boolean IsFooter;
 		/// <summary>
-		/// Compiled stream positions of the opening item, the scanentry and scanfooter items and the
-		/// closing item of an if block; template positions of the opening, scanentry and scanfooter
-		/// fields.
+		/// Compiled stream positions of the opening item, the scanentry item and the closing item of
+		/// an if block; template position of the opening field.
 		/// </summary>
 		public Int32 CmPosition;
 		public Int32 EntryCmPosition;
-		public Int32 FooterCmPosition;
 		public Int32 EndCmPosition;
 		public Int32 ScanPnt;
-		public Int32 EntryPnt;
-		public Int32 FooterPnt;
 		/// <summary>
 		/// The braces that the block leaves open or closed when it is skipped; Balance tells that
 		/// EmptyBalance has been worked out.
@@ -1280,14 +1276,11 @@ namespace LanteVel
 		{
 			CurrentTopScanInfo.IsEntry = true;
 			CurrentTopScanInfo.EntryCmPosition = CmPosition;
-			CurrentTopScanInfo.EntryPnt = Pnt;
 		}
 
 		public void SetScanFooter(Int32 CmPosition, Int32 Pnt)
 		{
 			CurrentTopScanInfo.IsFooter = true;
-			CurrentTopScanInfo.FooterCmPosition = CmPosition;
-			CurrentTopScanInfo.FooterPnt = Pnt;
 		}
 
 		public void Dispose()
