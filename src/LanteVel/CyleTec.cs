@@ -457,7 +457,7 @@ namespace LanteVel
                 info.MCmpos = Self.CmPos;
                 info.MPar = Self.KillPar();
                 dataItem = null;
-                Self.CmSaveIfItem(ref info.fldoutstr, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1), false);
+                Self.CmSaveIfItem(ref outText, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1), false);
                 Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, condition, 7);
                 Self.Scs.ScElsIfCount = (UInt16)(Self.Scs.ScElsIfCount + 1);
                 if (Self.LastBoundaryPnt == -1)

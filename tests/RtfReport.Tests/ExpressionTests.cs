@@ -67,6 +67,9 @@ namespace RtfReport.Tests
             Assert.Equal(@"{E}", TestReport.Run(report, @"{\\if(False)\\{a\\if(True)\\b\\endif\\c}\\else\\E\\endif\\}"));
             Assert.Equal(@"<y m>", TestReport.Run(report,
                 @"<\\if(False)\\x\\elsif(Big)\\y \\if(False)\\n\\elsif(True)\\m\\else\\o\\endif\\\\else\\w\\endif\\>"));
+            Assert.Equal(@"<{}b>", TestReport.Run(report, @"<\\if(False)\\a{\b \\elsif(True)}\\b\\endif\\>"));
+            Assert.Equal(@"<{}>", TestReport.Run(report, @"<\\if(False)\\a{\b \\elsif(False)}\\b\\endif\\>"));
+            Assert.Equal(@"<a{\b }>", TestReport.Run(report, @"<\\if(True)\\a{\b \\elsif(False)}\\b\\endif\\>"));
         }
 
         [Fact]
