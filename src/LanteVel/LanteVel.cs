@@ -527,42 +527,70 @@ namespace LanteVel
 		}
 
 		/// <summary>
-		/// After a command field: when only RTF codes stand between it and the next \par, removes
-		/// that \par and returns the codes; otherwise returns "" and leaves Pnt where it is.
+		/// After a command field that stands alone in its paragraph, with only RTF codes between the
+		/// paragraph's start (the \par or \pard before the field) and the field and between the field
+		/// and the next \par: removes that \par and returns the codes after the field; otherwise
+		/// returns "" and leaves Pnt where it is.
 		/// </summary>
 		internal String KillPar()
 		{
 			StringBuilder codes = new StringBuilder();
-			Int32 p = Pnt, q;
-			while (p <= PFile.Length)
+			Int32 p = KwdPnt - 1;
+			while (p > 0 && ControlWord(p) != "\\par" && ControlWord(p) != "\\pard")
 			{
-				Char ch = (Char)PFile[p - 1];
-				q = ControlWordEnd(p);
-				if (q > p)
+				p -= 1;
+			}
+			if (CodesEnd(p > 0 ? ControlWordEnd(p) : 1, new StringBuilder()) == KwdPnt)
+			{
+				p = CodesEnd(Pnt, codes);
+				if (ControlWord(p) == "\\par")
 				{
-					if (AnsiText(p, q - p).TrimEnd() == "\\par")
-					{
-						Pnt = q;
-						return codes.ToString();
-					}
-					codes.Append(AnsiText(p, q - p));
-					p = q;
+					Pnt = ControlWordEnd(p);
+					return codes.ToString();
+				}
+			}
+			return "";
+		}
+
+		/// <summary>
+		/// The RTF control word at P without its delimiting space, or "".
+		/// </summary>
+		internal String ControlWord(Int32 P)
+		{
+			return P <= PFile.Length ? AnsiText(P, ControlWordEnd(P) - P).TrimEnd() : "";
+		}
+
+		/// <summary>
+		/// Position of the first byte from P on that is not an RTF code (a control word other than
+		/// \par, a brace, a line break); the codes before it go into Codes.
+		/// </summary>
+		internal Int32 CodesEnd(Int32 P, StringBuilder Codes)
+		{
+			Int32 q;
+			while (P <= PFile.Length)
+			{
+				Char ch = (Char)PFile[P - 1];
+				q = ControlWordEnd(P);
+				if (q > P && ControlWord(P) != "\\par")
+				{
+					Codes.Append(AnsiText(P, q - P));
+					P = q;
 				}
 				else if (ch == '{' || ch == '}')
 				{
-					codes.Append(ch);
-					p += 1;
+					Codes.Append(ch);
+					P += 1;
 				}
 				else if (ch == '\r' || ch == '\n')
 				{
-					p += 1;
+					P += 1;
 				}
 				else
 				{
 					break;
 				}
 			}
-			return "";
+			return P;
 		}
 
 		/// <summary>
@@ -745,6 +773,13 @@ namespace LanteVel
 							if (OnScanRecord != null)
 							{
 								OnScanRecord(scan);
+							}
+							if (!scan.IsEntry)
+							{
+								CmStream.Position = scan.CmPosition;
+								CmReadItemInfo();
+								CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+								wr(info.fldoutstr + info.MPar);
 							}
 							CmStream.Position = scan.LoopCmPosition;
 							break;

@@ -70,6 +70,8 @@ namespace RtfReport.Tests
             Assert.Equal(@"<{}b>", TestReport.Run(report, @"<\\if(False)\\a{\b \\elsif(True)}\\b\\endif\\>"));
             Assert.Equal(@"<{}>", TestReport.Run(report, @"<\\if(False)\\a{\b \\elsif(False)}\\b\\endif\\>"));
             Assert.Equal(@"<a{\b }>", TestReport.Run(report, @"<\\if(True)\\a{\b \\elsif(False)}\\b\\endif\\>"));
+            Assert.Equal(@"\pard\plain{\loch Yes}\par\pard\plain{\loch Next}\par",
+                TestReport.Run(report, @"\pard\plain{\loch \\if(True)\\Yes\\else\\No\\endif\\}\par\pard\plain{\loch Next}\par"));
         }
 
         [Fact]

@@ -59,8 +59,10 @@ namespace RtfReport.Tests
         [Fact]
         public void EntryFooterAndPage()
         {
-            Assert.Equal(@"head\par [n1]\page [n2]\page [n3]foot\par end", TestReport.Run(Report(Table(1, 2, 3)),
+            Assert.Equal(@"head\par [n1]\page [n2]\page [n3]\par foot\par end", TestReport.Run(Report(Table(1, 2, 3)),
                 @"\\scan(a), page\\\par head\par \\scanentry\\[\\a:Name\\]\\scanfooter\\\par foot\par \\endscan\\\par end"));
+            Assert.Equal(@"{\rtf1\ansi\pard\plain{\loch }\pard\plain{\loch - n1}\par\pard\plain{\loch }\pard\plain{\loch - n2}\par\pard\plain{\loch }\pard\plain{\loch End}\par}",
+                TestReport.Run(Report(Table(1, 2)), @"{\rtf1\ansi\pard\plain{\loch \\scan(a)\\}\par\pard\plain{\loch - \\a:Name\\}\par\pard\plain{\loch \\endscan\\}\par\pard\plain{\loch End}\par}"));
         }
 
         [Fact]
