@@ -25,14 +25,16 @@ namespace AldaTec {
     internal Boolean FLastReadResult;
 
     /// <summary>
-    /// Setting a new source always rewinds Position to 0. The checks are separate ifs, not
-    /// else-ifs, so when a value matches more than one type, the last match decides SourceType.
+    /// Setting a new source always rewinds Position to 0 and takes a reader to be on its first row
+    /// again. The checks are separate ifs, not else-ifs, so when a value matches more than one
+    /// type, the last match decides SourceType.
     /// </summary>
     protected internal void SetSource(
         Object Value) 
 {
         FSourceType = -1;
         FPosition = 0;
+        FLastReadResult = true;
         if (Value is DataTable) 
 {
             FSource = Value;

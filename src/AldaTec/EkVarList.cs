@@ -68,10 +68,6 @@ namespace AldaTec {
         return Result; 
     } //*function TEkVarList.ContainsKey ...
 
-    /// <summary>
-    /// Only the getter is overridden, so writing through this indexer uses the base setter and
-    /// stores the key without upper-casing it.
-    /// </summary>
     public override Object this[
         Object Key]
         {
@@ -80,6 +76,10 @@ namespace AldaTec {
                 Object Result; 
                 Result = base[(Object) (Key as String).ToUpper()]; 
                 return Result; 
+            }
+            set
+            {
+                base[(Object) (Key as String).ToUpper()] = value; 
             }
         } //*function TEkVarList.Items[] ...
 

@@ -61,6 +61,8 @@ namespace RtfReport.Tests
             }
             Assert.True(item.Eof());
             Assert.Equal("", item.GetItemByName("Name"));
+            item.Source = Source(kind, Names());
+            Assert.Equal("first", item.GetItemByName("Name"));
         }
 
         [Fact]
@@ -114,6 +116,8 @@ namespace RtfReport.Tests
             Assert.True(vars.ContainsKey("TOTAL"));
             Assert.Same(total, vars["total"]);
             Assert.Throws<ArgumentException>(() => vars.Add("toTal", new EkReportVariable()));
+            vars["Sum"] = total;
+            Assert.Same(total, vars["SUM"]);
             vars.Remove("tOtAl");
             Assert.False(vars.ContainsKey("Total"));
             vars.Add("x", total);
