@@ -185,7 +185,7 @@ namespace LanteVel
 		public string MPar;
 		public string fldoutstr;
 		public int MCmpos;
-		public ushort Mn;
+		public ushort MScanNum;
 		public bool MElseFlag;
 	}
 

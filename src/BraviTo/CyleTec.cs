@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Borland.Delphi;
 using BraviTo;
 using BriroZo;
-using bl = BraviTo.EkDataType;
 
 namespace BraviTo
 {
@@ -21,7 +20,7 @@ namespace BraviTo
     public string name;
     public int argmin;
     public int argmax;
-    public bl argtype;
+    public EkDataType argtype;
     public bool isfloat;
     public EkFloatFormat floatformat;
 
@@ -345,25 +344,25 @@ namespace ObneNix
 
     private void AddBtn_Click(Object sender, EventArgs e)
     {
-      EkUDFListDesigner obj = OwnerDesigner as EkUDFListDesigner;
-      EkUDFList ff = (EkUDFList)Owner;
+      EkUDFListDesigner designer = OwnerDesigner as EkUDFListDesigner;
+      EkUDFList fnlist = (EkUDFList)Owner;
       // The search starts from Count + 1 and counts up until a name is free. With UDF1 and UDF3
       // present, it tries UDF3, then settles on UDF4. Uniqueness has to be ensured here because
       // the new function has no owner collection yet, so SetName cannot check it.
-      int fnNum = ff.Functions.Count + 1;
+      int fnNum = fnlist.Functions.Count + 1;
       string newname = "UDF" + fnNum.ToString().Trim();
-      while (ff.FindFunction(newname) > -1)
+      while (fnlist.FindFunction(newname) > -1)
       {
         fnNum++;
         newname = "UDF" + fnNum.ToString().Trim();
       }
       // The function is created through the designer host so that the host tracks it as a
       // component of the design.
-      EkUDF fn = (EkUDF)obj.host.CreateComponent(typeof(EkUDF));
+      EkUDF fn = (EkUDF)designer.host.CreateComponent(typeof(EkUDF));
       fn.FunctionName = newname;
       fn.ArgMinCount = 0;
       fn.ArgMaxCount = 0;
-      ff.Functions.Add(fn);
+      fnlist.Functions.Add(fn);
       ListViewItem lvi = ListView1.Items.Add(fn.FunctionName);
       if (lvi != null)
       {
@@ -396,16 +395,16 @@ namespace ObneNix
 
     private void FunctionsForm_Load(Object sender, EventArgs e)
     {
-      EkUDFList ff = (EkUDFList)Owner;
-      if (ff.Functions != null)
+      EkUDFList fnlist = (EkUDFList)Owner;
+      if (fnlist.Functions != null)
       {
-        int n = ff.Functions.Count;
+        int n = fnlist.Functions.Count;
         // This clears the placeholder item set up in InitializeComponent. Rows are then added in
         // collection order, and the other handlers depend on that index match.
         ListView1.Items.Clear();
         for (int i = 0; i < n; i++)
         {
-          ListView1.Items.Add(ff.Functions[i].FunctionName);
+          ListView1.Items.Add(fnlist.Functions[i].FunctionName);
         }
         ListView1.Focus();
       }
@@ -431,13 +430,13 @@ namespace ObneNix
       {
         int idx = ListView1.SelectedIndices[0];
         EkUDFListDesigner designer = OwnerDesigner as EkUDFListDesigner;
-        EkUDFList ff = (EkUDFList)Owner;
+        EkUDFList fnlist = (EkUDFList)Owner;
         // The function is removed from the collection before it is destroyed, so it loses its
         // owner before the host disposes of it.
-        if (designer.host != null && ff.Functions != null && ff.Functions.Count > idx)
+        if (designer.host != null && fnlist.Functions != null && fnlist.Functions.Count > idx)
         {
-          Component udf = ff.Functions[idx];
-          ff.Functions.Remove(ff.Functions[idx]);
+          Component udf = fnlist.Functions[idx];
+          fnlist.Functions.Remove(fnlist.Functions[idx]);
           if (udf != null)
           {
             designer.host.DestroyComponent(udf);
@@ -478,11 +477,11 @@ namespace ObneNix
         if (idx != 0)
         {
           int idx2 = idx - 1;
-          EkUDFList ff = (EkUDFList)Owner;
-          EkUDF fn2 = ff.Functions[idx2];
-          EkUDF fn = ff.Functions[idx];
-          ff.Functions[idx] = fn2;
-          ff.Functions[idx2] = fn;
+          EkUDFList fnlist = (EkUDFList)Owner;
+          EkUDF fn2 = fnlist.Functions[idx2];
+          EkUDF fn = fnlist.Functions[idx];
+          fnlist.Functions[idx] = fn2;
+          fnlist.Functions[idx2] = fn;
           string tmpStr = ListView1.Items[idx].Text;
           ListView1.Items[idx].Text = ListView1.Items[idx2].Text;
           ListView1.Items[idx2].Text = tmpStr;
@@ -502,11 +501,11 @@ namespace ObneNix
         if (idx != ListView1.Items.Count - 1)
         {
           int idx2 = idx + 1;
-          EkUDFList ff = (EkUDFList)Owner;
-          EkUDF fn2 = ff.Functions[idx2];
-          EkUDF fn = ff.Functions[idx];
-          ff.Functions[idx] = fn2;
-          ff.Functions[idx2] = fn;
+          EkUDFList fnlist = (EkUDFList)Owner;
+          EkUDF fn2 = fnlist.Functions[idx2];
+          EkUDF fn = fnlist.Functions[idx];
+          fnlist.Functions[idx] = fn2;
+          fnlist.Functions[idx2] = fn;
           string tmpStr = ListView1.Items[idx].Text;
           ListView1.Items[idx].Text = ListView1.Items[idx2].Text;
           ListView1.Items[idx2].Text = tmpStr;
@@ -551,12 +550,12 @@ namespace ObneNix
 
     public void SelectedChanged(int n)
     {
-      EkUDFList ff = (EkUDFList)Owner;
+      EkUDFList fnlist = (EkUDFList)Owner;
       // Out-of-range indexes are ignored, for example when the list has fewer rows than the
       // collection.
-      if (ff.Functions != null && ListView1.Items.Count > n)
+      if (fnlist.Functions != null && ListView1.Items.Count > n)
       {
-        ListView1.Items[n].Text = ff.Functions[n].FunctionName;
+        ListView1.Items[n].Text = fnlist.Functions[n].FunctionName;
       }
     }
 

@@ -7,7 +7,6 @@ namespace LanteVel
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
     using AldaTec;
-    using k = FieldState;
 
     #pragma warning disable 162, 219, 414
     
@@ -21,7 +20,7 @@ namespace LanteVel
         /// field by name, -2 by number, 0 report variable, 1 function call, 2 string, 3 number,
         /// 4 date, 5 True or False. There are no format functions, so Format stays zero.
         /// </summary>
-        private static Int32 dp([In] CyleTec Self, ref String Expr, ref BraviTo.EkFieldFormat Format)
+        private static Int32 FieldKind([In] CyleTec Self, ref String Expr, ref BraviTo.EkFieldFormat Format)
         {
             Char quote = '\0';
             Int32 brackets = 0, colon, paren;
@@ -81,7 +80,7 @@ namespace LanteVel
             return 0;
         }
 
-        private static void ec([In] ref k info, [In] CyleTec Self, Int32 DataIndex, Int32 NField, ref BraviTo.EkFieldFormat Format, ref String Sout)
+        private static void WriteDataValue([In] ref FieldState info, [In] CyleTec Self, Int32 DataIndex, Int32 NField, ref BraviTo.EkFieldFormat Format, ref String Sout)
         {
             Self.WriteValue(Self.ReportData[DataIndex].GetItemByIndex(NField), Sout);
         }
@@ -89,7 +88,7 @@ namespace LanteVel
         /// <summary>
         /// The EkRowContent of an expression: NField is the function's id.
         /// </summary>
-        private static AldaTec.EkRowContent eg(Int32 FuncId, ref String Expr, ref String OutText, ref BraviTo.EkFieldFormat Format)
+        private static AldaTec.EkRowContent ExpressionRow(Int32 FuncId, ref String Expr, ref String OutText, ref BraviTo.EkFieldFormat Format)
         {
             AldaTec.EkRowContent result = default(AldaTec.EkRowContent);
             result.stestf = Expr;
@@ -109,7 +108,7 @@ namespace LanteVel
         /// pair (with OutFlag and CondFlag as its flags, one Level deeper), anything else as a plain
         /// field item. The count must lie within the function's bounds.
         /// </summary>
-        private static void eh([In] CyleTec Self, Int32 FuncId, ArrayList Args, Int32 Level, Int32 OutFlag, Int32 CondFlag)
+        private static void CompileArgs([In] CyleTec Self, Int32 FuncId, ArrayList Args, Int32 Level, Int32 OutFlag, Int32 CondFlag)
         {
             Int32 argMin = 0, argMax = 0, kind, udfId;
             String name = "", arg, outText = "";
@@ -143,7 +142,7 @@ namespace LanteVel
             foreach (String argText in Args)
             {
                 arg = argText;
-                kind = LanteVel.CyleTec.dp(Self, ref arg, ref format);
+                kind = LanteVel.CyleTec.FieldKind(Self, ref arg, ref format);
                 if (kind == 1)
                 {
                     udfArgs = new ArrayList();
@@ -152,8 +151,8 @@ namespace LanteVel
                         throw new BraviTo.EIllegalFunctionUse("Function not found: " + arg);
                     }
 
-                    Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref arg, ref outText, ref format), OutFlag != 0, CondFlag != 0, (UInt16)Self.Scs.CurrentScanNum);
-                    LanteVel.CyleTec.eh(Self, udfId, udfArgs, Level + 1, 0, 0);
+                    Self.CmSaveExprBeginItem(LanteVel.CyleTec.ExpressionRow(udfId, ref arg, ref outText, ref format), OutFlag != 0, CondFlag != 0, (UInt16)Self.Scs.CurrentScanNum);
+                    LanteVel.CyleTec.CompileArgs(Self, udfId, udfArgs, Level + 1, 0, 0);
                     Self.CmSaveExprEndItem();
                 }
                 else
@@ -164,7 +163,7 @@ namespace LanteVel
             }
         }
 
-        private static void eu([In] ref k info, [In] CyleTec Self, ref EkRowContent R)
+        private static void WriteField([In] ref FieldState info, [In] CyleTec Self, ref EkRowContent R)
         {
             Int32 dataIndex;
             if (R.DefinedType == AldaTec.EkRcTypes.rcsimple)
@@ -174,14 +173,14 @@ namespace LanteVel
                     CyleTec report = Self;
                     AnsiString text = default(AnsiString);
                     text.Data = Borland.Delphi.Units.System.__nb13b4484d67b9c3774c37499(R.stestf);
-                    report.wr(text);
+                    report.WriteText(text);
                 }
                 else
                 {
                     CyleTec report = Self;
                     AnsiString text = default(AnsiString);
                     text.Data = Borland.Delphi.Units.System.__nb13b4484d67b9c3774c37499(R.sout);
-                    report.wr(text);
+                    report.WriteText(text);
                 }
             }
             else
@@ -192,23 +191,23 @@ namespace LanteVel
                     CyleTec report = Self;
                     AnsiString text = default(AnsiString);
                     text.Data = Borland.Delphi.Units.System.__nb13b4484d67b9c3774c37499(" " + R.sout);
-                    report.wr(text);
+                    report.WriteText(text);
                 }
                 else
                 {
-                    LanteVel.CyleTec.ec(ref info, Self, dataIndex, R.NField, ref R.fmt, ref R.sout);
+                    LanteVel.CyleTec.WriteDataValue(ref info, Self, dataIndex, R.NField, ref R.fmt, ref R.sout);
                 }
             }
         }
 
-        private static void ev([In] ref k info, [In] CyleTec Self)
+        private static void RunFieldByNumber([In] ref FieldState info, [In] CyleTec Self)
         {
             AldaTec.EkRowContent row = default(AldaTec.EkRowContent);
             Self.CmReadField(ref row);
-            LanteVel.CyleTec.eu(ref info, Self, ref row);
+            LanteVel.CyleTec.WriteField(ref info, Self, ref row);
         }
 
-        private static void ew([In] ref k info, [In] CyleTec Self)
+        private static void RunFieldByName([In] ref FieldState info, [In] CyleTec Self)
         {
             AldaTec.EkRowContent row = default(AldaTec.EkRowContent);
             Self.CmReadField(ref row);
@@ -220,10 +219,10 @@ namespace LanteVel
                 Self.CmUpdateField(row.NField, row.DefinedType, row.Defined);
             }
 
-            LanteVel.CyleTec.eu(ref info, Self, ref row);
+            LanteVel.CyleTec.WriteField(ref info, Self, ref row);
         }
 
-        private static void ey([In] CyleTec Self, [In] ref k info)
+        private static void CompileEndIf([In] CyleTec Self, [In] ref FieldState info)
         {
             ArrayList udfArgs, args;
             String command;
@@ -277,7 +276,7 @@ namespace LanteVel
 
         }
         
-        private static void ez([In] CyleTec Self, [In] ref k info)
+        private static void CompileIf([In] CyleTec Self, [In] ref FieldState info)
         {
             ArrayList udfArgs;
             EkReportDataItem dataItem;
@@ -309,8 +308,8 @@ namespace LanteVel
                 Self.ProcessUDFName(condition, udfArgs, out udfId);
                 String outText = "";
                 BraviTo.EkFieldFormat format = default(BraviTo.EkFieldFormat);
-                Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref condition, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
-                LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                Self.CmSaveExprBeginItem(LanteVel.CyleTec.ExpressionRow(udfId, ref condition, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
+                LanteVel.CyleTec.CompileArgs(Self, udfId, udfArgs, 0, 0, 0);
                 Self.CmSaveExprEndItem();
                 info.MCmpos = Self.CmPos;
                 info.MPar = Self.KillPar();
@@ -337,7 +336,7 @@ namespace LanteVel
 
         }
         
-        private static void fa([In] CyleTec Self, [In] ref k info)
+        private static void CompileElse([In] CyleTec Self, [In] ref FieldState info)
         {
             ArrayList udfArgs;
             EkReportDataItem dataItem;
@@ -397,7 +396,7 @@ namespace LanteVel
 
         }
         
-        private static void fc([In] CyleTec Self, [In] ref k info)
+        private static void CompileElsIf([In] CyleTec Self, [In] ref FieldState info)
         {
             ArrayList udfArgs;
             EkReportDataItem dataItem;
@@ -451,8 +450,8 @@ namespace LanteVel
                 Self.ProcessUDFName(condition, udfArgs, out udfId);
                 String outText = "";
                 BraviTo.EkFieldFormat format = default(BraviTo.EkFieldFormat);
-                Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref condition, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
-                LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                Self.CmSaveExprBeginItem(LanteVel.CyleTec.ExpressionRow(udfId, ref condition, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
+                LanteVel.CyleTec.CompileArgs(Self, udfId, udfArgs, 0, 0, 0);
                 Self.CmSaveExprEndItem();
                 info.MCmpos = Self.CmPos;
                 info.MPar = Self.KillPar();
@@ -480,7 +479,7 @@ namespace LanteVel
 
         }
         
-        private static void fd([In] CyleTec Self, [In] ref k info, Int32 ItemId)
+        private static void CompileScanCommand([In] CyleTec Self, [In] ref FieldState info, Int32 ItemId)
         {
             String whileExpr = default(String);
             Int32 udfId = default(Int32);
@@ -611,8 +610,8 @@ namespace LanteVel
                         if (hasWhile)
                         {
                             outText = "";
-                            Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref whileExpr, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
-                            LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                            Self.CmSaveExprBeginItem(LanteVel.CyleTec.ExpressionRow(udfId, ref whileExpr, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
+                            LanteVel.CyleTec.CompileArgs(Self, udfId, udfArgs, 0, 0, 0);
                             Self.CmSaveExprEndItem();
                         }
 
@@ -654,7 +653,7 @@ namespace LanteVel
                 {
                     udfArgs.Clear();
                     expr = args[argIndex] as String;
-                    if (LanteVel.CyleTec.dp(Self, ref expr, ref format) != 1)
+                    if (LanteVel.CyleTec.FieldKind(Self, ref expr, ref format) != 1)
                     {
                         throw new BraviTo.EIllegalScanUse("Cannot process expression " + (args[argIndex] as String) + " in scan command " + info.fldname);
                     }
@@ -676,7 +675,7 @@ namespace LanteVel
                     case -1:
                         {
                             arg = udfArgs[0] as String;
-                            argKind = LanteVel.CyleTec.dp(Self, ref arg, ref argFormat);
+                            argKind = LanteVel.CyleTec.FieldKind(Self, ref arg, ref argFormat);
                             if (argFormat.fmtnumber != 0)
                             {
                                 throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + arg + " - format function not allowed in scan command in expression " + expr);
@@ -689,7 +688,7 @@ namespace LanteVel
                             }
 
                             arg = udfArgs[1] as String;
-                            argKind = LanteVel.CyleTec.dp(Self, ref arg, ref argFormat);
+                            argKind = LanteVel.CyleTec.FieldKind(Self, ref arg, ref argFormat);
                             if (argFormat.fmtnumber != 0)
                             {
                                 throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + arg + " - format function not allowed in scan command in expression " + expr);
@@ -719,7 +718,7 @@ namespace LanteVel
                             for (subIndex = 0; subIndex <= udfArgs.Count - 1; subIndex++)
                             {
                                 arg = udfArgs[subIndex] as String;
-                                argKind = LanteVel.CyleTec.dp(Self, ref arg, ref argFormat);
+                                argKind = LanteVel.CyleTec.FieldKind(Self, ref arg, ref argFormat);
                                 if (argFormat.fmtnumber != 0)
                                 {
                                     throw new BraviTo.EIllegalFunctionUse("Illegal function use: " + arg + 
@@ -740,8 +739,8 @@ namespace LanteVel
                     }
 
                     outText = "";
-                    Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref expr, ref outText, ref format), false, false, (UInt16)Self.Scs.CurrentScanNum);
-                    LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                    Self.CmSaveExprBeginItem(LanteVel.CyleTec.ExpressionRow(udfId, ref expr, ref outText, ref format), false, false, (UInt16)Self.Scs.CurrentScanNum);
+                    LanteVel.CyleTec.CompileArgs(Self, udfId, udfArgs, 0, 0, 0);
                     Self.CmSaveExprEndItem();
                 }
 
@@ -772,8 +771,8 @@ namespace LanteVel
                                 }
 
                                 outText = "";
-                                Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref text, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
-                                LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                                Self.CmSaveExprBeginItem(LanteVel.CyleTec.ExpressionRow(udfId, ref text, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
+                                LanteVel.CyleTec.CompileArgs(Self, udfId, udfArgs, 0, 0, 0);
                                 Self.CmSaveExprEndItem();
                             }
 
@@ -814,8 +813,8 @@ namespace LanteVel
                                 }
 
                                 outText = "";
-                                Self.CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref text, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
-                                LanteVel.CyleTec.eh(Self, udfId, udfArgs, 0, 0, 0);
+                                Self.CmSaveExprBeginItem(LanteVel.CyleTec.ExpressionRow(udfId, ref text, ref outText, ref format), false, true, (UInt16)Self.Scs.CurrentScanNum);
+                                LanteVel.CyleTec.CompileArgs(Self, udfId, udfArgs, 0, 0, 0);
                                 Self.CmSaveExprEndItem();
                             }
 
@@ -849,7 +848,7 @@ namespace LanteVel
 
         }
         
-        private static String fe(Byte[] pnt, Int32 index, Int32 ln)
+        private static String BlockBraces(Byte[] pnt, Int32 index, Int32 ln)
         {
             Char ch, prev;
             Int32 pos;
@@ -874,7 +873,7 @@ namespace LanteVel
             return result;
         }
 
-        private static String ff(String st)
+        private static String Braces(String st)
         {
             Char ch, prev;
             Int32 pos, count;
@@ -900,7 +899,7 @@ namespace LanteVel
             return result;
         }
 
-        private static String fh(String s)
+        private static String DropEmptyBracePairs(String s)
         {
             Char ch;
             Int32 pos, count;
@@ -930,12 +929,12 @@ namespace LanteVel
             return result;
         }
 
-        private static void fi([In] ref k info, [In] CyleTec Self, String SMpar)
+        private static void ReadIfBlockBalance([In] ref FieldState info, [In] CyleTec Self, String SMpar)
         {
             Int32 depth;
             Boolean firstFlag = false, secondFlag = false;
             AldaTec.EkRowContent row = default(AldaTec.EkRowContent);
-            String balance = ff(SMpar);
+            String balance = Braces(SMpar);
             for (depth = 1; depth > 0; )
             {
                 Self.CmReadItemInfo();
@@ -945,14 +944,14 @@ namespace LanteVel
                     {
                         if (depth > 1)
                         {
-                            Self.CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-                            balance += ff(info.fldoutstr + info.MPar);
+                            Self.CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+                            balance += Braces(info.fldoutstr + info.MPar);
                             depth = depth - 1;
                         }
 
                         else
                         {
-                            Self.CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                            Self.CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
                             depth = depth - 1;
                         }
 
@@ -961,16 +960,16 @@ namespace LanteVel
 
                 case -23:
                     {
-                        Self.CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn, ref info.MElseFlag);
-                        balance += ff(info.fldoutstr + info.MPar);
+                        Self.CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum, ref info.MElseFlag);
+                        balance += Braces(info.fldoutstr + info.MPar);
                         depth = depth + 1;
                         break;
                     }
 
                 case -13:
                     {
-                        Self.CmReadExprBeginItem(ref row, ref firstFlag, ref secondFlag, ref info.Mn);
-                        balance += ff(row.sout);
+                        Self.CmReadExprBeginItem(ref row, ref firstFlag, ref secondFlag, ref info.MScanNum);
+                        balance += Braces(row.sout);
                         while (Self.CmLastId != -14)
                         {
                             Self.CmReadItemInfo();
@@ -983,7 +982,7 @@ namespace LanteVel
                 case -5:
                     {
                         Self.CmReadBlocItem();
-                        balance += LanteVel.CyleTec.fe(Self.PFile, Self.CmLastPnt - 1, Self.Pnt - Self.CmLastPnt);
+                        balance += LanteVel.CyleTec.BlockBraces(Self.PFile, Self.CmLastPnt - 1, Self.Pnt - Self.CmLastPnt);
                         break;
                     }
 
@@ -991,28 +990,28 @@ namespace LanteVel
                     {
                         String raw = "";
                         Self.CmReadRawItem(ref raw);
-                        balance += ff(raw);
+                        balance += Braces(raw);
                         break;
                     }
 
                 case -12:
                     {
-                        Self.CmReadScanFooterItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-                        balance += ff(info.fldoutstr + info.MPar);
+                        Self.CmReadScanFooterItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+                        balance += Braces(info.fldoutstr + info.MPar);
                         break;
                     }
 
                 case -11:
                     {
-                        Self.CmReadScanEntryItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-                        balance += ff(info.fldoutstr + info.MPar);
+                        Self.CmReadScanEntryItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+                        balance += Braces(info.fldoutstr + info.MPar);
                         break;
                     }
 
                 case -4:
                     {
-                        Self.CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-                        balance += ff(info.fldoutstr + info.MPar);
+                        Self.CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+                        balance += Braces(info.fldoutstr + info.MPar);
                         break;
                     }
 
@@ -1021,15 +1020,15 @@ namespace LanteVel
                     {
                         if (Self.CmLastId == -3)
                         {
-                            Self.CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                            Self.CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
                         }
 
                         else
                         {
-                            Self.CmReadScanWhileItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                            Self.CmReadScanWhileItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
                         }
 
-                        balance += ff(info.fldoutstr + info.MPar);
+                        balance += Braces(info.fldoutstr + info.MPar);
                         break;
                     }
 
@@ -1042,7 +1041,7 @@ namespace LanteVel
                 case 5:
                     {
                         Self.CmReadField(ref row);
-                        balance += ff(row.sout);
+                        balance += Braces(row.sout);
                         break;
                     }
 
@@ -1056,27 +1055,27 @@ namespace LanteVel
 
             }
 
-            Self.Scs.CurrentScanInfo.EmptyBalance = LanteVel.CyleTec.fh(balance);
+            Self.Scs.CurrentScanInfo.EmptyBalance = LanteVel.CyleTec.DropEmptyBracePairs(balance);
             return;
         }
 
-        private static void fj([In] CyleTec Self, [In] ref k info)
+        private static void SetIfBlockBalance([In] CyleTec Self, [In] ref FieldState info)
         {
-            LanteVel.CyleTec.fi(ref info, Self, info.MPar);
+            LanteVel.CyleTec.ReadIfBlockBalance(ref info, Self, info.MPar);
             Self.CmStream.Position = Self.Scs.CurrentScanInfo.CmPosition;
             Self.CmReadItemInfo();
-            Self.CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn, ref info.MElseFlag);
+            Self.CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum, ref info.MElseFlag);
             Self.Pnt = Self.Scs.ScanPnt;
             Self.Scs.CurrentScanInfo.FullBalance = 0;
             Self.Scs.CurrentScanInfo.Balance = true;
         }
 
-        private static void fk([In] ref k info, [In] CyleTec Self, String SMpar)
+        private static void SkipScanBlock([In] ref FieldState info, [In] CyleTec Self, String SMpar)
         {
             Int32 depth;
             Boolean firstFlag = false, secondFlag = false;
             AldaTec.EkRowContent row = default(AldaTec.EkRowContent);
-            String balance = ff(SMpar);
+            String balance = Braces(SMpar);
             for (depth = 1; depth > 0; )
             {
                 Self.CmReadItemInfo();
@@ -1086,14 +1085,14 @@ namespace LanteVel
                     {
                         if (depth > 1)
                         {
-                            Self.CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-                            balance += ff(info.fldoutstr + info.MPar);
+                            Self.CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+                            balance += Braces(info.fldoutstr + info.MPar);
                             depth = depth - 1;
                         }
 
                         else
                         {
-                            Self.CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                            Self.CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
                             depth = depth - 1;
                         }
 
@@ -1102,22 +1101,22 @@ namespace LanteVel
 
                 case -24:
                     {
-                        Self.CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-                        balance += ff(info.fldoutstr + info.MPar);
+                        Self.CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+                        balance += Braces(info.fldoutstr + info.MPar);
                         break;
                     }
 
                 case -23:
                     {
-                        Self.CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn, ref info.MElseFlag);
-                        balance += ff(info.fldoutstr + info.MPar);
+                        Self.CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum, ref info.MElseFlag);
+                        balance += Braces(info.fldoutstr + info.MPar);
                         break;
                     }
 
                 case -13:
                     {
-                        Self.CmReadExprBeginItem(ref row, ref firstFlag, ref secondFlag, ref info.Mn);
-                        balance += ff(row.sout);
+                        Self.CmReadExprBeginItem(ref row, ref firstFlag, ref secondFlag, ref info.MScanNum);
+                        balance += Braces(row.sout);
                         while (Self.CmLastId != -14)
                         {
                             Self.CmReadItemInfo();
@@ -1130,7 +1129,7 @@ namespace LanteVel
                 case -5:
                     {
                         Self.CmReadBlocItem();
-                        balance += LanteVel.CyleTec.fe(Self.PFile, Self.CmLastPnt - 1, Self.Pnt - Self.CmLastPnt);
+                        balance += LanteVel.CyleTec.BlockBraces(Self.PFile, Self.CmLastPnt - 1, Self.Pnt - Self.CmLastPnt);
                         break;
                     }
 
@@ -1138,21 +1137,21 @@ namespace LanteVel
                     {
                         String raw = "";
                         Self.CmReadRawItem(ref raw);
-                        balance += ff(raw);
+                        balance += Braces(raw);
                         break;
                     }
 
                 case -12:
                     {
-                        Self.CmReadScanFooterItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-                        balance += ff(info.fldoutstr + info.MPar);
+                        Self.CmReadScanFooterItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+                        balance += Braces(info.fldoutstr + info.MPar);
                         break;
                     }
 
                 case -11:
                     {
-                        Self.CmReadScanEntryItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-                        balance += ff(info.fldoutstr + info.MPar);
+                        Self.CmReadScanEntryItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+                        balance += Braces(info.fldoutstr + info.MPar);
                         break;
                     }
 
@@ -1161,15 +1160,15 @@ namespace LanteVel
                     {
                         if (Self.CmLastId == -3)
                         {
-                            Self.CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                            Self.CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
                         }
 
                         else
                         {
-                            Self.CmReadScanWhileItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+                            Self.CmReadScanWhileItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
                         }
 
-                        balance += ff(info.fldoutstr + info.MPar);
+                        balance += Braces(info.fldoutstr + info.MPar);
                         depth = depth + 1;
                         break;
                     }
@@ -1183,7 +1182,7 @@ namespace LanteVel
                 case 5:
                     {
                         Self.CmReadField(ref row);
-                        balance += ff(row.sout);
+                        balance += Braces(row.sout);
                         break;
                     }
 
@@ -1197,7 +1196,7 @@ namespace LanteVel
 
             }
 
-            Self.Scs.CurrentScanInfo.EmptyBalance = LanteVel.CyleTec.fh(balance);
+            Self.Scs.CurrentScanInfo.EmptyBalance = LanteVel.CyleTec.DropEmptyBracePairs(balance);
             return;
         }}
     

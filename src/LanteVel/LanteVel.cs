@@ -213,7 +213,7 @@ namespace LanteVel
 				}
 				ReadFieldText(KwdPnt + 2, closePnt, out text, out codes);
 				Pnt = closePnt + 2;
-				kind = LanteVel.CyleTec.dp(this, ref text, ref format);
+				kind = LanteVel.CyleTec.FieldKind(this, ref text, ref format);
 				args.Clear();
 				SplitArgs(text, ref args);
 				keyword = args.Count > 0 ? (args[0] as String).ToLower() : "";
@@ -230,28 +230,28 @@ namespace LanteVel
 					CmSaveRawItem("\\\\" + codes);
 					break;
 				case "scan":
-					LanteVel.CyleTec.fd(this, ref info, -3);
+					LanteVel.CyleTec.CompileScanCommand(this, ref info, -3);
 					break;
 				case "scanentry":
-					LanteVel.CyleTec.fd(this, ref info, -11);
+					LanteVel.CyleTec.CompileScanCommand(this, ref info, -11);
 					break;
 				case "scanfooter":
-					LanteVel.CyleTec.fd(this, ref info, -12);
+					LanteVel.CyleTec.CompileScanCommand(this, ref info, -12);
 					break;
 				case "endscan":
-					LanteVel.CyleTec.fd(this, ref info, -4);
+					LanteVel.CyleTec.CompileScanCommand(this, ref info, -4);
 					break;
 				case "if":
-					LanteVel.CyleTec.ez(this, ref info);
+					LanteVel.CyleTec.CompileIf(this, ref info);
 					break;
 				case "elsif":
-					LanteVel.CyleTec.fc(this, ref info);
+					LanteVel.CyleTec.CompileElsIf(this, ref info);
 					break;
 				case "else":
-					LanteVel.CyleTec.fa(this, ref info);
+					LanteVel.CyleTec.CompileElse(this, ref info);
 					break;
 				case "endif":
-					LanteVel.CyleTec.ey(this, ref info);
+					LanteVel.CyleTec.CompileEndIf(this, ref info);
 					break;
 				default:
 					if (kind == 1)
@@ -261,8 +261,8 @@ namespace LanteVel
 						{
 							throw new EIllegalFunctionUse("Function not found: " + text);
 						}
-						CmSaveExprBeginItem(LanteVel.CyleTec.eg(udfId, ref text, ref codes, ref format), true, false, (UInt16)Scs.CurrentScanNum);
-						LanteVel.CyleTec.eh(this, udfId, args, 0, 0, 0);
+						CmSaveExprBeginItem(LanteVel.CyleTec.ExpressionRow(udfId, ref text, ref codes, ref format), true, false, (UInt16)Scs.CurrentScanNum);
+						LanteVel.CyleTec.CompileArgs(this, udfId, args, 0, 0, 0);
 						CmSaveExprEndItem();
 					}
 					else
@@ -412,7 +412,7 @@ namespace LanteVel
 		}
 
 		/// <summary>
-		/// The EkRowContent of a plain field of the given kind (as dp returns it).
+		/// The EkRowContent of a plain field of the given kind (as FieldKind returns it).
 		/// </summary>
 		internal EkRowContent DefineField(Int32 Kind, String Text, String Stestf, String Sout)
 		{
@@ -638,13 +638,13 @@ namespace LanteVel
 				case -16:
 					opening = "";
 					CmReadRawItem(ref opening);
-					wr(opening);
+					WriteText(opening);
 					break;
 				case -1:
-					LanteVel.CyleTec.ew(ref info, this);
+					LanteVel.CyleTec.RunFieldByName(ref info, this);
 					break;
 				case -2:
-					LanteVel.CyleTec.ev(ref info, this);
+					LanteVel.CyleTec.RunFieldByNumber(ref info, this);
 					break;
 				case 0:
 					CmReadField(ref row);
@@ -654,7 +654,7 @@ namespace LanteVel
 					}
 					else
 					{
-						LanteVel.CyleTec.eu(ref info, this, ref row);
+						LanteVel.CyleTec.WriteField(ref info, this, ref row);
 					}
 					break;
 				case 2:
@@ -665,8 +665,8 @@ namespace LanteVel
 					WriteValue(FieldValue(CmLastId, ref row), row.sout);
 					break;
 				case -13:
-					CmReadExprBeginItem(ref row, ref output, ref condition, ref info.Mn);
-					result = Calculate(ref row, info.Mn);
+					CmReadExprBeginItem(ref row, ref output, ref condition, ref info.MScanNum);
+					result = Calculate(ref row, info.MScanNum);
 					if (output)
 					{
 						WriteValue(result, row.sout);
@@ -677,43 +677,43 @@ namespace LanteVel
 					}
 					break;
 				case -23:
-					CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn, ref info.MElseFlag);
+					CmReadIfItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum, ref info.MElseFlag);
 					taken = info.MElseFlag ? !FLastIfTaken : FCondition;
 					if (taken)
 					{
-						wr(info.fldoutstr + info.MPar);
+						WriteText(info.fldoutstr + info.MPar);
 					}
 					else
 					{
-						Scs.CurrentScanInfo = Scs[info.Mn];
+						Scs.CurrentScanInfo = Scs[info.MScanNum];
 						if (!Scs.CurrentScanInfo.Balance)
 						{
-							LanteVel.CyleTec.fj(this, ref info);
+							LanteVel.CyleTec.SetIfBlockBalance(this, ref info);
 						}
-						wr(info.fldoutstr + Scs.CurrentScanInfo.EmptyBalance);
+						WriteText(info.fldoutstr + Scs.CurrentScanInfo.EmptyBalance);
 						CmStream.Position = Scs.CurrentScanInfo.EndCmPosition;
 						CmReadItemInfo();
-						CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-						wr(info.fldoutstr + info.MPar);
+						CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+						WriteText(info.fldoutstr + info.MPar);
 					}
 					FLastIfTaken = taken;
 					break;
 				case -24:
-					CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-					wr(info.fldoutstr + info.MPar);
+					CmReadEndIfItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+					WriteText(info.fldoutstr + info.MPar);
 					FLastIfTaken = true;
 					break;
 				case -3:
 				case -21:
 					if (CmLastId == -3)
 					{
-						CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+						CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
 					}
 					else
 					{
-						CmReadScanWhileItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+						CmReadScanWhileItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
 					}
-					scan = Scs[info.Mn];
+					scan = Scs[info.MScanNum];
 					Scs.CurrentScanInfo = scan;
 					scan.RunCount += 1;
 					if (OnScanBefore != null)
@@ -727,12 +727,12 @@ namespace LanteVel
 					if ((scan.DataItem != null && scan.DataItem.Eof()) || (scan.IsWhile && !FCondition))
 					{
 						opening = info.fldoutstr;
-						LanteVel.CyleTec.fk(ref info, this, info.MPar);
-						wr(opening + scan.EmptyBalance + info.fldoutstr + info.MPar);
+						LanteVel.CyleTec.SkipScanBlock(ref info, this, info.MPar);
+						WriteText(opening + scan.EmptyBalance + info.fldoutstr + info.MPar);
 					}
 					else
 					{
-						wr(info.fldoutstr + info.MPar);
+						WriteText(info.fldoutstr + info.MPar);
 						scan.LoopCmPosition = scan.IsEntry ? scan.EntryCmPosition : (Int32)CmStream.Position;
 						if (OnScanRecord != null)
 						{
@@ -741,34 +741,34 @@ namespace LanteVel
 					}
 					break;
 				case -11:
-					CmReadScanEntryItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-					wr(info.fldoutstr + info.MPar);
+					CmReadScanEntryItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+					WriteText(info.fldoutstr + info.MPar);
 					break;
 				case -22:
-					CmReadScanSkipItem(ref info.Mn);
-					if (Scs[info.Mn].DataItem != null)
+					CmReadScanSkipItem(ref info.MScanNum);
+					if (Scs[info.MScanNum].DataItem != null)
 					{
-						Scs[info.Mn].DataItem.Next();
+						Scs[info.MScanNum].DataItem.Next();
 					}
 					break;
 				case -12:
 				case -4:
 					if (CmLastId == -12)
 					{
-						CmReadScanFooterItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+						CmReadScanFooterItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
 					}
 					else
 					{
-						CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
+						CmReadEndScanItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
 					}
-					scan = Scs[info.Mn];
+					scan = Scs[info.MScanNum];
 					if (CmLastId == -12 || !scan.IsFooter)
 					{
 						if ((scan.DataItem == null || !scan.DataItem.Eof()) && (!scan.IsWhile || FCondition))
 						{
 							if (scan.NewPage)
 							{
-								wr("\\page ");
+								WriteText("\\page ");
 							}
 							if (OnScanRecord != null)
 							{
@@ -778,8 +778,8 @@ namespace LanteVel
 							{
 								CmStream.Position = scan.CmPosition;
 								CmReadItemInfo();
-								CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.Mn);
-								wr(info.fldoutstr + info.MPar);
+								CmReadScanItem(ref info.fldoutstr, ref info.MPar, ref info.MScanNum);
+								WriteText(info.fldoutstr + info.MPar);
 							}
 							CmStream.Position = scan.LoopCmPosition;
 							break;
@@ -789,7 +789,7 @@ namespace LanteVel
 							OnScanEof(scan);
 						}
 					}
-					wr(info.fldoutstr + info.MPar);
+					WriteText(info.fldoutstr + info.MPar);
 					break;
 				default:
 					CmStream.Position = CmStream.Position + CmSkip;
@@ -942,19 +942,19 @@ namespace LanteVel
 					text.Append(ch);
 				}
 			}
-			wr(text.ToString() + Sout);
+			WriteText(text.ToString() + Sout);
 		}
 
-		internal void wr(AnsiString Text)
+		internal void WriteText(AnsiString Text)
 		{
 			FOutStream.Write(Text.Data, 0, Text.Data.Length);
 		}
 
-		internal void wr(String Text)
+		internal void WriteText(String Text)
 		{
 			AnsiString text = default(AnsiString);
 			text.Data = Borland.Delphi.Units.System.__nb13b4484d67b9c3774c37499(Text);
-			wr(text);
+			WriteText(text);
 		}
 
 		/// <summary>

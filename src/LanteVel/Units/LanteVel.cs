@@ -52,7 +52,7 @@ namespace LanteVel.Units
 
 		/// <summary>
 		/// Dependent units have their static constructors run first, so their state is ready before
-		/// je runs.
+		/// Initialize runs.
 		/// </summary>
 		static LanteVel()
 		{
@@ -61,7 +61,7 @@ namespace LanteVel.Units
 			RuntimeHelpers.RunClassConstructor(typeof(AldaTec.Units.AldaTec).TypeHandle);
 			RuntimeHelpers.RunClassConstructor(typeof(BriroZo.Units.BriroZo).TypeHandle);
 			RuntimeHelpers.RunClassConstructor(typeof(RalraFen.Units.RalraFen).TypeHandle);
-			je();
+			Initialize();
 		}
 
 		/// <summary>
@@ -146,7 +146,7 @@ namespace LanteVel.Units
 			return result;
 		}
 
-		public static void je()
+		public static void Initialize()
 		{
 		}
 	}

@@ -11,15 +11,15 @@ namespace RalriNor.Units
 		}
 
 		/// <summary>
-		/// The runtime unit is initialized first, then jf runs.
+		/// The runtime unit is initialized first, then Initialize runs.
 		/// </summary>
 		static RalriNor()
 		{
 			RuntimeHelpers.RunClassConstructor(typeof(Borland.Delphi.Units.System).TypeHandle);
-			jf();
+			Initialize();
 		}
 
-		public static void jf()
+		public static void Initialize()
 		{
 		}
 	}
