@@ -96,7 +96,7 @@ namespace AldaTec
 
 		public void Free()
 		{
-			TObjectHelper.Free((Object)this);
+			TObjectHelper.Free(this);
 		}
 	}
 

@@ -20,9 +20,7 @@ namespace AldaTec {
         {
             get
             {
-                Int32 Result;
-                Result = FPosition;
-                return Result;
+                return FPosition;
             } //*get
             set
             {
@@ -38,7 +36,7 @@ namespace AldaTec {
     public void Free() 
 {
         FArray = null;
-        TObjectHelper.Free((Object)this);
+        TObjectHelper.Free(this);
     } //*TCmArrayList.Destroy;
 
     /// <summary>
@@ -50,10 +48,7 @@ namespace AldaTec {
         Int64 value) 
 {
         Int32 HighIndx;
-        {
-            Int64[] a1 = FArray;
-            HighIndx = (a1 == null ? 0 : a1.Length);
-        }
+        HighIndx = (FArray == null ? 0 : FArray.Length);
         if (FPosition == HighIndx)
         {
             Array.Resize(ref FArray, FPosition + 1);

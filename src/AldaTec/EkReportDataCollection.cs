@@ -17,9 +17,7 @@ namespace AldaTec {
     internal EkReportDataItem GetItem(
         Int32 Index) 
 {
-        EkReportDataItem Result; 
-        Result = (EkReportDataItem) base.List[Index]; 
-        return Result; 
+        return (EkReportDataItem) base.List[Index];
     } //*function TReportDataCollection.GetItem ...
 
     internal void SetItem(
@@ -85,9 +83,7 @@ namespace AldaTec {
     public Int32 Add(
         EkReportDataItem Value) 
 {
-        Int32 Result; 
-        Result = base.List.Add(Value); 
-        return Result; 
+        return base.List.Add(Value);
     } //*function TReportDataCollection.Add ...
 
     /// <summary>
@@ -99,99 +95,83 @@ namespace AldaTec {
         DataTable Source, 
         String Alias) 
 {
-        Int32 Result; 
         EkReportDataItem Item; 
         Item = new EkReportDataItem();
         Item.Source = Source;
         Item.Alias = Alias;
-        Result = base.List.Add(Item);
-        return Result; 
+        return base.List.Add(Item);
     } //*function TReportDataCollection.Add ...
 
     public Int32 Add(
         DataView Source, 
         String Alias) 
 {
-        Int32 Result; 
         EkReportDataItem Item; 
         Item = new EkReportDataItem();
         Item.Source = Source;
         Item.Alias = Alias;
-        Result = base.List.Add(Item);
-        return Result; 
+        return base.List.Add(Item);
     } //*function TReportDataCollection.Add ...
 
     public Int32 Add(
         DataRow[] Source, 
         String Alias) 
 {
-        Int32 Result; 
         EkReportDataItem Item; 
         Item = new EkReportDataItem();
         Item.Source = Source;
         Item.Alias = Alias;
-        Result = base.List.Add(Item);
-        return Result; 
+        return base.List.Add(Item);
     } //*function TReportDataCollection.Add ...
 
     public Int32 Add(
         DataRowView[] Source, 
         String Alias) 
 {
-        Int32 Result; 
         EkReportDataItem Item; 
         Item = new EkReportDataItem();
         Item.Source = Source;
         Item.Alias = Alias;
-        Result = base.List.Add(Item);
-        return Result; 
+        return base.List.Add(Item);
     } //*function TReportDataCollection.Add ...
 
     public Int32 Add(
         DataRow Source, 
         String Alias) 
 {
-        Int32 Result; 
         EkReportDataItem Item; 
         Item = new EkReportDataItem();
         Item.Source = Source;
         Item.Alias = Alias;
-        Result = base.List.Add(Item);
-        return Result; 
+        return base.List.Add(Item);
     } //*function TReportDataCollection.Add ...
 
     public Int32 Add(
         DataRowView Source, 
         String Alias) 
 {
-        Int32 Result; 
         EkReportDataItem Item; 
         Item = new EkReportDataItem();
         Item.Source = Source;
         Item.Alias = Alias;
-        Result = base.List.Add(Item);
-        return Result; 
+        return base.List.Add(Item);
     } //*function TReportDataCollection.Add ...
 
     public Int32 Add(
         IDataReader Source, 
         String Alias) 
 {
-        Int32 Result; 
         EkReportDataItem Item; 
         Item = new EkReportDataItem();
         Item.Source = Source;
         Item.Alias = Alias;
-        Result = base.List.Add(Item);
-        return Result; 
+        return base.List.Add(Item);
     } //*function TReportDataCollection.Add ...
 
     public Int32 IndexOf(
         EkReportDataItem Value) 
 {
-        Int32 Result; 
-        Result = base.List.IndexOf(Value); 
-        return Result; 
+        return base.List.IndexOf(Value);
     } //*function TReportDataCollection.IndexOf ...
 
     /// <summary>
@@ -252,9 +232,7 @@ namespace AldaTec {
     public Boolean Contains(
         EkReportDataItem Value) 
 {
-        Boolean Result; 
-        Result = base.List.Contains(Value); 
-        return Result; 
+        return base.List.Contains(Value);
     } //*function TReportDataCollection.Contains ...
 
     [System.ComponentModel.Browsable(false)]
@@ -262,9 +240,7 @@ namespace AldaTec {
         {
             get
             {
-                EkReportDataItem Result;
-                Result = GetItem(Index);
-                return Result;
+                return GetItem(Index);
             } //*get
             [param: System.Runtime.InteropServices.In]
             set

@@ -111,9 +111,7 @@ namespace AldaTec {
         {
             get
             {
-                Object Result;
-                Result = FSource;
-                return Result;
+                return FSource;
             } //*get
             set
             {
@@ -126,9 +124,7 @@ namespace AldaTec {
         {
             get
             {
-                Int32 Result;
-                Result = FPosition;
-                return Result;
+                return FPosition;
             } //*get
             set
             {
@@ -141,9 +137,7 @@ namespace AldaTec {
         {
             get
             {
-                String Result;
-                Result = FAlias;
-                return Result;
+                return FAlias;
             } //*get
             set
             {
@@ -156,9 +150,7 @@ namespace AldaTec {
         {
             get
             {
-                Int32 Result;
-                Result = FSourceType;
-                return Result;
+                return FSourceType;
             } //*get
         } //*function TReportDataItem.SourceTypes[] ...
 
@@ -376,9 +368,7 @@ namespace AldaTec {
 
     public Boolean Bof() 
 {
-        Boolean Result;
-        Result = Position == 0;
-        return Result;
+        return Position == 0;
     } //*function TReportDataItem.Bof ...
 
     /// <summary>
@@ -610,7 +600,7 @@ namespace AldaTec {
 
     public void Free() 
 {
-        TObjectHelper.Free((Object)this);
+        TObjectHelper.Free(this);
     } //*destructor TObject.Free(); virtual;
 
     static EkReportDataItem() {

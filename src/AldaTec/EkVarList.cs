@@ -20,9 +20,7 @@ namespace AldaTec {
         {
             get
             {
-                EkBaseReport Result; 
-                Result = FOwnerBaseReport; 
-                return Result; 
+                return FOwnerBaseReport;
             }
             set
             {
@@ -51,21 +49,19 @@ namespace AldaTec {
 {
         // Upper-casing the key here is what lets ContainsKey, Remove and the indexer find it again
         // regardless of case. A duplicate key after upper-casing throws from Hashtable.Add.
-        base.Add((Object) (Key as String).ToUpper(), Value); 
+        base.Add((Key as String).ToUpper(), Value); 
     } //*procedure TEkVarList.Add ...
 
     public override void Remove(
         Object Key) 
 {
-        base.Remove((Object) (Key as String).ToUpper()); 
+        base.Remove((Key as String).ToUpper()); 
     } //*procedure TEkVarList.Remove ...
 
     public override Boolean ContainsKey(
         Object Key) 
 {
-        Boolean Result; 
-        Result = base.ContainsKey((Object) (Key as String).ToUpper()); 
-        return Result; 
+        return base.ContainsKey((Key as String).ToUpper());
     } //*function TEkVarList.ContainsKey ...
 
     public override Object this[
@@ -73,13 +69,11 @@ namespace AldaTec {
         {
             get
             {
-                Object Result; 
-                Result = base[(Object) (Key as String).ToUpper()]; 
-                return Result; 
+                return base[(Key as String).ToUpper()];
             }
             set
             {
-                base[(Object) (Key as String).ToUpper()] = value; 
+                base[(Key as String).ToUpper()] = value; 
             }
         } //*function TEkVarList.Items[] ...
 

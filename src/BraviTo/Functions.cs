@@ -564,8 +564,7 @@ namespace ObneNix
     {
       get
       {
-        object result = FOwner;
-        return result;
+        return FOwner;
       }
       set
       {
@@ -578,8 +577,7 @@ namespace ObneNix
     {
       get
       {
-        ComponentDesigner result = FOwnerDesigner;
-        return result;
+        return FOwnerDesigner;
       }
       set
       {
@@ -710,16 +708,14 @@ namespace BriroZo
     {
       get
       {
-        EkUDFCollection result = FOwnerCollection;
-        return result;
+        return FOwnerCollection;
       }
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
     public EkUDFOnCalculate get_OnCalculate()
     {
-      EkUDFOnCalculate result = FOnCalculate;
-      return result;
+      return FOnCalculate;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -754,8 +750,7 @@ namespace BriroZo
     {
       get
       {
-        string result = FName;
-        return result;
+        return FName;
       }
       set
       {
@@ -768,8 +763,7 @@ namespace BriroZo
     {
       get
       {
-        ushort result = FArgMinCount;
-        return result;
+        return FArgMinCount;
       }
       set
       {
@@ -782,8 +776,7 @@ namespace BriroZo
     {
       get
       {
-        ushort result = FArgMaxCount;
-        return result;
+        return FArgMaxCount;
       }
       set
       {
@@ -796,8 +789,7 @@ namespace BriroZo
     {
       get
       {
-        EkUDFResultType result = FResultType;
-        return result;
+        return FResultType;
       }
       set
       {
@@ -819,8 +811,7 @@ namespace BriroZo
 
     internal EkUDF GetEkUDF(int Index)
     {
-      EkUDF result = (EkUDF)base.List[Index];
-      return result;
+      return (EkUDF)base.List[Index];
     }
 
     /// <summary>
@@ -896,8 +887,7 @@ namespace BriroZo
 
     public int IndexOf(EkUDF Value)
     {
-      int result = base.List.IndexOf(Value);
-      return result;
+      return base.List.IndexOf(Value);
     }
 
     public void Insert(int Index, EkUDF Value)
@@ -922,8 +912,7 @@ namespace BriroZo
 
     public bool Contains(EkUDF Value)
     {
-      bool result = base.List.Contains(Value);
-      return result;
+      return base.List.Contains(Value);
     }
 
     [Browsable(false)]
@@ -931,8 +920,7 @@ namespace BriroZo
     {
       get
       {
-        EkUDF result = GetEkUDF(Index);
-        return result;
+        return GetEkUDF(Index);
       }
       [param: In]
       set
@@ -944,8 +932,7 @@ namespace BriroZo
     [SpecialName]
     public EkUDF get_Udf(int Index)
     {
-      EkUDF result = GetEkUDF(Index);
-      return result;
+      return GetEkUDF(Index);
     }
 
     [SpecialName]
@@ -959,8 +946,7 @@ namespace BriroZo
     {
       get
       {
-        EkUDFList result = FEkUDFList;
-        return result;
+        return FEkUDFList;
       }
     }
 

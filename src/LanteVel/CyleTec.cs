@@ -170,17 +170,11 @@ namespace LanteVel
             {
                 if (!Self.eoClearMissedFields)
                 {
-                    CyleTec report = Self;
-                    AnsiString text = default(AnsiString);
-                    text.Data = Borland.Delphi.Units.System.__nb13b4484d67b9c3774c37499(R.stestf);
-                    report.WriteText(text);
+                    Self.WriteText(R.stestf);
                 }
                 else
                 {
-                    CyleTec report = Self;
-                    AnsiString text = default(AnsiString);
-                    text.Data = Borland.Delphi.Units.System.__nb13b4484d67b9c3774c37499(R.sout);
-                    report.WriteText(text);
+                    Self.WriteText(R.sout);
                 }
             }
             else
@@ -188,10 +182,7 @@ namespace LanteVel
                 dataIndex = Self.CtoN(R.Dalias);
                 if (Self.ReportData[dataIndex].Eof())
                 {
-                    CyleTec report = Self;
-                    AnsiString text = default(AnsiString);
-                    text.Data = Borland.Delphi.Units.System.__nb13b4484d67b9c3774c37499(" " + R.sout);
-                    report.WriteText(text);
+                    Self.WriteText(" " + R.sout);
                 }
                 else
                 {
@@ -227,7 +218,6 @@ namespace LanteVel
             ArrayList udfArgs, args;
             String command;
             String empty = "";
-            args = null;
             args = new ArrayList();
             udfArgs = new ArrayList();
             command = info.fldname;
@@ -283,8 +273,7 @@ namespace LanteVel
             Boolean newPage, noEof;
             String condition;
             Int32 len, udfId;
-            ArrayList args = null;
-            args = new ArrayList();
+            ArrayList args = new ArrayList();
             udfArgs = new ArrayList();
             String command = info.fldname;
             Self.SplitArgs(command, ref args);
@@ -315,7 +304,7 @@ namespace LanteVel
                 info.MPar = Self.KillPar();
                 dataItem = null;
                 Self.CmSaveIfItem(ref info.fldoutstr, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1), false);
-                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, condition, 4);
+                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, dataItem, newPage, noEof, true, condition, 4);
                 if (Self.LastBoundaryPnt == -1)
                 {
                     Self.LastBoundaryPnt = Self.KwdPnt;
@@ -342,8 +331,7 @@ namespace LanteVel
             EkReportDataItem dataItem;
             Boolean newPage, noEof;
             String whileText;
-            ArrayList args = null;
-            args = new ArrayList();
+            ArrayList args = new ArrayList();
             udfArgs = new ArrayList();
             String command;
             String emptyOut = "";
@@ -379,7 +367,7 @@ namespace LanteVel
                 noEof = false;
                 info.MPar = "";
                 Self.CmSaveIfItem(ref emptyOut, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1), true);
-                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, whileText, 5);
+                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, dataItem, newPage, noEof, true, whileText, 5);
             }
             finally
             {
@@ -403,8 +391,7 @@ namespace LanteVel
             Boolean newPage, noEof;
             String condition;
             Int32 len, udfId;
-            ArrayList args = null;
-            args = new ArrayList();
+            ArrayList args = new ArrayList();
             udfArgs = new ArrayList();
             String command = info.fldname;
             Self.SplitArgs(command, ref args);
@@ -444,7 +431,7 @@ namespace LanteVel
                 newPage = false;
                 noEof = false;
                 Self.CmSaveIfItem(ref info.fldoutstr, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1), true);
-                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, condition, 5);
+                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, dataItem, newPage, noEof, true, condition, 5);
                 condition = (args[0] as String).Trim();
                 udfArgs.Clear();
                 Self.ProcessUDFName(condition, udfArgs, out udfId);
@@ -457,7 +444,7 @@ namespace LanteVel
                 info.MPar = Self.KillPar();
                 dataItem = null;
                 Self.CmSaveIfItem(ref outText, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1), false);
-                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, condition, 7);
+                Self.Scs.EnterScan(info.MCmpos, Self.Pnt, dataItem, newPage, noEof, true, condition, 7);
                 Self.Scs.ScElsIfCount = (UInt16)(Self.Scs.ScElsIfCount + 1);
                 if (Self.LastBoundaryPnt == -1)
                 {
@@ -491,8 +478,7 @@ namespace LanteVel
             Boolean newPage, noEof, removeNext, hasAlias, hasWhile;
             Int32 subIndex, len;
             String outText, arg;
-            ArrayList args = null;
-            args = new ArrayList();
+            ArrayList args = new ArrayList();
             udfArgs = new ArrayList();
             String expr = info.fldname;
             Self.SplitArgs(expr, ref args);
@@ -631,12 +617,12 @@ namespace LanteVel
                         if (hasWhile)
                         {
                             Self.CmSaveScanWhileItem(ref info.fldoutstr, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1));
-                            Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, true, whileExpr, 0);
+                            Self.Scs.EnterScan(info.MCmpos, Self.Pnt, dataItem, newPage, noEof, true, whileExpr, 0);
                         }
                         else
                         {
                             Self.CmSaveScanItem(ref info.fldoutstr, ref info.MPar, (UInt16)(Self.Scs.ScCount + 1));
-                            Self.Scs.EnterScan(info.MCmpos, Self.Pnt, (EkReportDataItem)dataItem, newPage, noEof, false, "", 0);
+                            Self.Scs.EnterScan(info.MCmpos, Self.Pnt, dataItem, newPage, noEof, false, "", 0);
                         }
 
                         if (Self.LastBoundaryPnt == -1)

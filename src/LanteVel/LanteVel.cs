@@ -964,7 +964,7 @@ namespace LanteVel
 		{
 			CmStream.Position = CmPos;
 			CmWriter.Write((Int16)Id);
-			CmWriter.Write((Int32)0);
+			CmWriter.Write(0);
 		}
 
 		internal void CmEndItem()

@@ -126,8 +126,7 @@ namespace LanteVel.Units
 		[return: Borland.Delphi.Extended]
 		internal static double pwr([In] [Borland.Delphi.Extended] double Base, [In] [Borland.Delphi.Extended] double Exponent)
 		{
-			double result = System.Math.Pow(Base, Exponent);
-			return result;
+			return System.Math.Pow(Base, Exponent);
 		}
 
 		/// <summary>
